@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class AnimationVars : MonoBehaviour {
+	void Start () {
+	}
+
+	void Update () {
+
+	}
+}

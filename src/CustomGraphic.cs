@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CustomGraphic : MonoBehaviour 
+{
+    [SerializeField]
+    public GameObject BasicAttackSprite;
+
+    public CustomGraphic()
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class RedThingRemoval : MonoBehaviour {
+
+    public void Die()
+    {
+        Destroy(gameObject);
+    }
+}
