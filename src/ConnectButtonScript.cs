@@ -9,7 +9,12 @@ public class ConnectButtonScript : MonoBehaviour {
    
     void OnButtonClick()
     {
-
+        NetStore store = GameObject.Find("NetworkStorage").GetComponent<NetStore>();
+        store.ip = ip;
+        store.port = port;
+        DontDestroyOnLoad(store.gameObject);
+        Network.Connect(ip, port);
+        Application.LoadLevel(1);
     }
     public void Setup()
     {

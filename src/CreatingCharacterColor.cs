@@ -205,9 +205,9 @@ public class CreatingCharacterColor : MonoBehaviour {
 		// Ten fields in a fixed order: mane hex, coat hex, eye hex, race, male, mane index, tail
 		// index, second-mane hex, _add2, CM. SendCharacterInfo reads them back by the same
 		// indexes, so changing the order means changing both methods.
-		return Untils.ColorToHex(ManeColor) + "#" + Untils.ColorToHex(CoatColor) + "#" +
-		Untils.ColorToHex(EyeColor) + "#" + Race + "#" + Male + "#" + Mane + "#" + Tail + "#" + 
-		Untils.ColorToHex(ManeColor2) + "#" + _char.GetComponent<EyeManager>()._add2 + "#" + CM;
+		return Utils.ColorToHex(ManeColor) + "#" + Utils.ColorToHex(CoatColor) + "#" +
+		Utils.ColorToHex(EyeColor) + "#" + Race + "#" + Male + "#" + Mane + "#" + Tail + "#" + 
+		Utils.ColorToHex(ManeColor2) + "#" + _char.GetComponent<EyeManager>()._add2 + "#" + CM;
 	}
 	[RPC] void AcceptedPlayer(Vector3 pos){ 
 		// Stores the spawn position for the next scene, then loads level 2.
@@ -219,9 +219,9 @@ public class CreatingCharacterColor : MonoBehaviour {
 		// A string with fewer than ten fields throws IndexOutOfRangeException. A malformed number
 		// makes int.Parse or float.Parse throw.
 		string[] temp = info.Split(new char[]{'#'});
-		ManeColor = Untils.HexToColor(temp[0]);
-		CoatColor = Untils.HexToColor(temp[1]);
-		EyeColor = Untils.HexToColor(temp[2]);
+		ManeColor = Utils.HexToColor(temp[0]);
+		CoatColor = Utils.HexToColor(temp[1]);
+		EyeColor = Utils.HexToColor(temp[2]);
 		Race = int.Parse(temp[3]);
 		ChangeSex(int.Parse(temp[4]));
 		
@@ -231,7 +231,7 @@ public class CreatingCharacterColor : MonoBehaviour {
 		_char.ChangeTail(int.Parse(temp[6]));
 		Tail = int.Parse(temp[6]);
 
-		ManeColor2 = Untils.HexToColor(temp[7]);
+		ManeColor2 = Utils.HexToColor(temp[7]);
 
 		_char.GetComponent<EyeManager>()._add2 = float.Parse(temp[8]);
 		// The slider is set as well, because otherwise Update would overwrite _add2 with the old

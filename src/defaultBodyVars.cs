@@ -167,7 +167,7 @@ public class defaultBodyVars : MonoBehaviour {
 	private string getCharInfo () {
 		return _vars.level + "#" + _vars.Team + "#" + _vars.health + "#" + _vars.mana + "#" + this.transform.position + "#"
 			+ ShowName + "#" + _vars._h + "#" + _vars._s + "#" + _vars._e
-				+ "#" + _vars._d + "#" + _vars._ex + "#" + _vars._l + "#" + Untils.ColorToHex(CoatColor) + "#" + Untils.ColorToHex(ManeColor) + "#" + Untils.ColorToHex(EyeColor);
+				+ "#" + _vars._d + "#" + _vars._ex + "#" + _vars._l + "#" + Utils.ColorToHex(CoatColor) + "#" + Utils.ColorToHex(ManeColor) + "#" + Utils.ColorToHex(EyeColor);
 	}
 
 	[RPC]
@@ -206,7 +206,7 @@ public class defaultBodyVars : MonoBehaviour {
 		_vars.Team = int.Parse(ss[1]);
 		_vars.health = int.Parse(ss[2]);
 		_vars.mana = int.Parse(ss[3]);
-		this.transform.position = Untils.getVector3(ss[4]);
+		this.transform.position = Utils.getVector3(ss[4]);
 		ShowName = ss [5];
 		_vars._h = int.Parse(ss[6]);
 		_vars._s = int.Parse(ss[7]);
@@ -214,9 +214,9 @@ public class defaultBodyVars : MonoBehaviour {
 		_vars._d = int.Parse(ss[9]);
 		_vars._ex = int.Parse(ss[10]);
 		_vars._l = int.Parse(ss[11]);
-		CoatColor = Untils.HexToColor(ss[12]);
-		ManeColor = Untils.HexToColor(ss[13]);
-		EyeColor = Untils.HexToColor(ss[14]);
+		CoatColor = Utils.HexToColor(ss[12]);
+		ManeColor = Utils.HexToColor(ss[13]);
+		EyeColor = Utils.HexToColor(ss[14]);
 		Intiliaze();
 	}
 }

@@ -1,0 +1,103 @@
+/*
+ * The start: does the host's part. It launches the server stand-ins, loads the lobby, then runs frames
+ * and takes typed commands, one a line (README lists them). Debug.Log lines print as they come.
+ */
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Program
+{
+	public static void Main()
+	{
+		Scenes.Start();
+		Console.WriteLine("Started on the lobby; type `help` for the commands.");
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			if (line.Trim() == "quit") break;
+			try { Console.Write(Command(line)); }
+			catch (Exception e) { Console.WriteLine("? " + e.Message); }
+		}
+		Scenes.Master.Stop();
+	}
+
+	// Runs frames as the host does, a little real time each so the master server's answers arrive.
+	static void Run(int frames)
+	{
+		for (int i = 0; i < frames; i++) { Engine.Frame(); Thread.Sleep(1); }
+	}
+
+	static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+	public static string Command(string line)
+	{
+		string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0) return "";
+		string rest = line.Trim().Substring(w[0].Length).Trim();
+		switch (w[0])
+		{
+			case "frames": Run(w.Length > 1 ? int.Parse(w[1]) : 1); return "";
+			case "seconds": Run((int)Math.Ceiling(F(w[1]) / 0.02f)); return "";
+			case "mouse": Input.MoveMouseTo(new Vector3(F(w[1]), F(w[2]), 0)); Run(1); return "";
+			case "click": Input.Click(w.Length > 1 ? int.Parse(w[1]) : 0); Run(2); return "";
+			case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); Run(1); return "";
+			case "type":
+				InputField field = InputField.focused ?? Engine.All.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<InputField>()).FirstOrDefault(f => f != null);
+				if (field != null) field.text += rest; else GUI.Type(rest);
+				Run(1);
+				return "";
+			case "press":
+				Button b = Find<Button>(rest);
+				if (b != null) b.Press(); else GUI.ClickButton(rest);
+				Run(1);
+				return "";
+			case "show": return Show();
+			case "help": return "frames N | seconds S | mouse X Y | click [0|1] | key NAME | type TEXT | press NAME | show | quit\n";
+			default: return "? unknown command: " + w[0] + "\n";
+		}
+	}
+
+	// A control by its object's name, or by the label of its child "Text".
+	static T Find<T>(string name) where T : Component =>
+		Engine.All.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<T>()).Where(c => c != null)
+			.FirstOrDefault(c => c.name == name || (c.transform.Find("Text") != null && c.transform.Find("Text").GetComponent<Text>()?.text == name));
+
+	// What a player would see: the scene, panels, texts, fields, buttons, GUI and units.
+	public static string Show()
+	{
+		var o = new System.Text.StringBuilder();
+		o.AppendLine("scene: " + Application.loadedLevel + " " + Application.loadedLevelName);
+		foreach (GameObject p in Scenes.Panels.Where(p => p != null))
+			o.AppendLine("panel " + p.name + ": " + (p.transform.localPosition.magnitude < 1000 ? "shown" : "hidden"));
+		foreach (GameObject g in Engine.All.Where(g => g.activeInHierarchy).ToList())
+		{
+			Text t = g.GetComponent<Text>();
+			if (t != null && t.text != "") o.AppendLine("text " + g.name + ": " + t.text.Replace(Environment.NewLine, " | "));
+			InputField f = g.GetComponent<InputField>();
+			if (f != null) o.AppendLine("field " + g.name + ": [" + f.text + "]" + (f.isFocused ? " (focused)" : ""));
+			Button b = g.GetComponent<Button>();
+			if (b != null && Scenes.Panels.All(p => p == null || p.transform.localPosition.magnitude < 1000 || !IsUnder(g.transform, p.transform)))
+				o.AppendLine("button " + g.name + (b.interactable ? "" : " (off)"));
+		}
+		foreach (string s in GUI.shown) o.AppendLine("gui: " + s);
+		if (GameFrame.ThisGameFrame != null)
+			foreach (GameObject u in GameFrame.ThisGameFrame.players.Where(u => u != null))
+			{
+				defaultBodyVars d = u.GetComponent<defaultBodyVars>();
+				GameBodyVars v = u.GetComponent<GameBodyVars>();
+				o.AppendLine(string.Format(CultureInfo.InvariantCulture, "unit {0} {1} team {2} at ({3:F2}, {4:F2}) health {5:F0}/{6:F0} target {7}{8}",
+					d.ID, d.ShowName, v.Team, u.transform.position.x, u.transform.position.y, v.health, v.maxhealth, d.TargetID, v.Dead ? " dead" : ""));
+			}
+		return o.ToString();
+	}
+
+	static bool IsUnder(Transform t, Transform p)
+	{
+		for (; t != null; t = t.parent) if (t == p) return true;
+		return false;
+	}
+}
