@@ -5,6 +5,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
@@ -46,7 +47,9 @@ public static class Program
 			case "click": Input.Click(w.Length > 1 ? int.Parse(w[1]) : 0); Run(2); return "";
 			case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); Run(1); return "";
 			case "type":
-				InputField field = InputField.focused ?? Engine.All.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<InputField>()).FirstOrDefault(f => f != null);
+				InputField field = InputField.focused;
+				if (field == null && !GUI.shown.Any(s => s.StartsWith("[")))
+					field = Engine.All.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<InputField>()).FirstOrDefault(f => f != null);
 				if (field != null) field.text += rest; else GUI.Type(rest);
 				Run(1);
 				return "";
@@ -55,10 +58,41 @@ public static class Program
 				if (b != null) b.Press(); else GUI.ClickButton(rest);
 				Run(1);
 				return "";
+			case "slider": Find<Slider>(w[1]).value = F(w[2]); Run(1); return "";
+			case "toggle": Find<Toggle>(w[1]).isOn = true; Run(1); return "";
+			case "color": Engine.All.Select(g => g.GetComponent<ColorPicker>()).First(c => c != null).CurrentColor = new Color(F(w[1]), F(w[2]), F(w[3])); Run(1); return "";
+			case "hue": Engine.All.Select(g => g.GetComponent<Draggable>()).First(c => c != null).Drag(new Vector3(F(w[1]), 0, 0)); Run(1); return "";
+			case "server": return Server(w[1], w.Skip(2).ToArray());
 			case "show": return Show();
-			case "help": return "frames N | seconds S | mouse X Y | click [0|1] | key NAME | type TEXT | press NAME | show | quit\n";
+			case "help": return "frames N | seconds S | mouse X Y | click [0|1] | key NAME | type TEXT | press NAME | slider NAME V | toggle NAME"
+				+ " | color R G B | hue H | server NAME ARGS... | show | quit\n";
 			default: return "? unknown command: " + w[0] + "\n";
 		}
+	}
+
+	// The game server sends an RPC: to the first view whose scripts have an [RPC] of that name taking these
+	// arguments, GM's first. Arguments are read as its parameters' types; a Vector3 is typed x,y,z.
+	public static string Server(string name, string[] args)
+	{
+		foreach (NetworkView view in Engine.All.Where(g => g.activeInHierarchy).OrderBy(g => g.name != "GM").Select(g => g.GetComponent<NetworkView>()).Where(v => v != null).ToList())
+			foreach (MonoBehaviour script in view.GetComponents<MonoBehaviour>())
+				foreach (MethodInfo m in script.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+				{
+					ParameterInfo[] ps = m.GetParameters().Where(p => p.ParameterType != typeof(NetworkMessageInfo)).ToArray();
+					if (m.Name != name || m.GetCustomAttribute<RPC>() == null || ps.Length != args.Length) continue;
+					view.ReceiveFromServer(name, ps.Select((p, i) => Arg(p.ParameterType, args[i])).ToArray());
+					Run(1);
+					return "";
+				}
+		return "? no view takes " + name + " with " + args.Length + " arguments\n";
+	}
+
+	static object Arg(Type t, string s)
+	{
+		if (t == typeof(Vector3)) { float[] v = s.Trim('(', ')').Split(',').Select(F).ToArray(); return new Vector3(v[0], v[1], v.Length > 2 ? v[2] : 0); }
+		if (t == typeof(NetworkPlayer)) return Network.player;
+		if (t == typeof(string)) return s.Replace('_', ' ');
+		return Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
 	}
 
 	// A control by its object's name, or by the label of its child "Text".

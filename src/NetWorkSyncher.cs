@@ -14,6 +14,9 @@ public class NetWorkSyncher : MonoBehaviour {
     [SerializeField]
     GameObject ChatBubble;
 
+    [SerializeField]
+    GameObject PlayerBody;
+
 
 	void Awake()
 	{
@@ -57,7 +60,8 @@ public class NetWorkSyncher : MonoBehaviour {
 	}
 
 	void Start () {
-	
+		if (Network.isClient)
+			StaticNetInfo.ourBody = Network.Instantiate(PlayerBody, StaticNetInfo.InitialPosition, Quaternion.identity, 0) as GameObject;
 	}
 
 	[RPC]

@@ -185,6 +185,12 @@ public class defaultBodyVars : MonoBehaviour {
 
 
 	public void Intiliaze () {
+		if (IsAPlayer)
+			GetComponent<CharacterColorManager>().SetColors(ManeColor, CoatColor, EyeColor, ManeColor);
+		if (GetComponent<NetworkView>().isMine) {
+			StaticNetInfo.id = ID;
+			MMOControls.current.Init();
+		}
 	}
 
 	private void PushIntoArray () {

@@ -1,14 +1,20 @@
 /*
  * Game-server stand-in, in-process: what the game server does for a client connected to it. It
  * answers the server-bound RPCs that this program only declares; any other it leaves to the
- * program's own [RPC] method, as the server runs the same scripts.
+ * program's own [RPC] method, as the server runs the same scripts. Its answers arrive at the end of
+ * the frame, as a network's would.
  */
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class GameServer : INetworkServer
 {
+	/// <summary>A new player's character: grey mane, coat and eye, which the creator turns into random colours.</summary>
+	public const string NewCharacter = "999999#999999#999999#3#0#1#1#999999#0#1";
+	public Vector3 Spawn = new Vector3(2, 1, 0);
 	public readonly List<NetworkPlayer> clients = new List<NetworkPlayer>();
+	private readonly Dictionary<NetworkPlayer, string> characters = new Dictionary<NetworkPlayer, string>();
 
 	public void OnConnected(NetworkPlayer client)
 	{
@@ -18,10 +24,50 @@ public class GameServer : INetworkServer
 
 	public bool OnRPC(NetworkView view, string name, object[] args, NetworkPlayer sender)
 	{
-		return false;
+		switch (name)
+		{
+			case "RequestChar":
+				string stored;
+				Answer(view, "SendCharacterInfo", args[0], characters.TryGetValue(sender, out stored) ? stored : NewCharacter, sender);
+				return true;
+			case "SendCharacterInfo":
+				characters[sender] = (string)args[1];
+				Answer(view, "AcceptedPlayer", Spawn);
+				return true;
+			default:
+				return false;
+		}
 	}
 
+	// A body the client made gets the next free id, its stored look and its stat preset's stats.
 	public void OnNetworkInstantiate(GameObject obj, NetworkPlayer owner)
 	{
+		defaultBodyVars body = obj.GetComponent<defaultBodyVars>();
+		if (body == null) return;
+		Engine.EndOfFrame(() =>
+		{
+			GameObject[] players = GameFrame.ThisGameFrame.players;
+			int id = 0;
+			while (players[id] != null) id++;
+			string stored;
+			if (characters.TryGetValue(owner, out stored))
+			{
+				string[] look = stored.Split('#');
+				body.ManeColor = Utils.HexToColor(look[0]);
+				body.CoatColor = Utils.HexToColor(look[1]);
+				body.EyeColor = Utils.HexToColor(look[2]);
+			}
+			obj.GetComponent<NetworkView>().ReceiveFromServer("GiveObjectID", "Player", id);
+			GameBodyVars v = obj.GetComponent<GameBodyVars>();
+			NetworkView gm = GameObject.Find("GM").GetComponent<NetworkView>();
+			gm.ReceiveFromServer("StatsCheck", id, string.Format(CultureInfo.InvariantCulture, "{0}#{1}#{2}#{3}#{4}",
+				(int)v._maxhealth, v._healthregen, v.MoveSpeed, v.AttackDelay, v.Team));
+			gm.ReceiveFromServer("SetHealth", (int)v._maxhealth, (int)v._maxhealth, id);
+		});
+	}
+
+	private void Answer(NetworkView view, string name, params object[] args)
+	{
+		Engine.EndOfFrame(() => { if (view) view.ReceiveFromServer(name, args); });
 	}
 }

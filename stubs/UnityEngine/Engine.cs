@@ -184,7 +184,8 @@ namespace UnityEngine
             c.waitUntil = c.routine.Current is WaitForSeconds w ? Time.time + w.seconds : 0;
         }
 
-        internal static void Later(Action a) { endOfFrame.Add(a); }
+        /// <summary>Runs an action at the end of this frame, as a network message or a Destroy takes effect.</summary>
+        public static void EndOfFrame(Action a) { endOfFrame.Add(a); }
 
         static void EndFrame()
         {

@@ -77,6 +77,9 @@ namespace UnityEngine
                 Receive(name, args, Network.player);
         }
 
+        /// <summary>An RPC that the server sends to this peer.</summary>
+        public void ReceiveFromServer(string name, params object[] args) { Receive(name, args, Network.serverPlayer); }
+
         /// <summary>Runs here the [RPC] methods of that name whose parameters fit, on every script of this object.</summary>
         public void Receive(string name, object[] args, NetworkPlayer sender)
         {

@@ -28,8 +28,8 @@ namespace UnityEngine
 
         public static void Destroy(Object obj)
         {
-            if (obj is Component c && !(obj is Transform)) Engine.Later(() => Engine.DestroyComponent(c));
-            else if (obj is GameObject g) Engine.Later(() => Engine.DestroyObject(g));
+            if (obj is Component c && !(obj is Transform)) Engine.EndOfFrame(() => Engine.DestroyComponent(c));
+            else if (obj is GameObject g) Engine.EndOfFrame(() => Engine.DestroyObject(g));
             else if (obj is object) obj.destroyed = true;
         }
 
