@@ -118,6 +118,11 @@ public static class Program
 				o.AppendLine("button " + g.name + (b.interactable ? "" : " (off)"));
 		}
 		foreach (string s in GUI.shown) o.AppendLine("gui: " + s);
+		CreatingCharacterColor c = Engine.All.Select(g => g.GetComponent<CreatingCharacterColor>()).FirstOrDefault(x => x != null);
+		if (c != null)
+			o.AppendLine("pony: mane #" + Utils.ColorToHex(c.ManeColor) + " coat #" + Utils.ColorToHex(c.CoatColor) + " eye #" + Utils.ColorToHex(c.EyeColor)
+				+ " second mane #" + Utils.ColorToHex(c.ManeColor2) + " race " + c.Race + " male " + c.Male + " mane " + c.Mane + " tail " + c.Tail + " mark " + c.CM
+				+ " editing " + c.CurrentMode);
 		if (GameFrame.ThisGameFrame != null)
 			foreach (GameObject u in GameFrame.ThisGameFrame.players.Where(u => u != null))
 			{

@@ -14,7 +14,7 @@ public class GameServer : INetworkServer
 	public const string NewCharacter = "999999#999999#999999#3#0#1#1#999999#0#1";
 	public Vector3 Spawn = new Vector3(2, 1, 0);
 	public readonly List<NetworkPlayer> clients = new List<NetworkPlayer>();
-	private readonly Dictionary<NetworkPlayer, string> characters = new Dictionary<NetworkPlayer, string>();
+	public readonly Dictionary<NetworkPlayer, string> characters = new Dictionary<NetworkPlayer, string>();
 
 	public void OnConnected(NetworkPlayer client)
 	{
