@@ -110,7 +110,7 @@ public static class Program
 		foreach (GameObject g in Engine.All.Where(g => g.activeInHierarchy).ToList())
 		{
 			Text t = g.GetComponent<Text>();
-			if (t != null && t.text != "") o.AppendLine("text " + g.name + ": " + t.text.Replace(Environment.NewLine, " | "));
+			if (t != null && t.text != "" && g.GetComponent<TextText>() == null) o.AppendLine("text " + g.name + ": " + t.text.Replace(Environment.NewLine, " | "));
 			InputField f = g.GetComponent<InputField>();
 			if (f != null) o.AppendLine("field " + g.name + ": [" + f.text + "]" + (f.isFocused ? " (focused)" : ""));
 			Button b = g.GetComponent<Button>();

@@ -46,6 +46,66 @@ public static partial class Scenes
 		gm.GetComponent<NetWorkSyncher>().askPanel = panel;
 
 		Set(gm.GetComponent<NetWorkSyncher>(), "PlayerBody", Unit("Player", Pony("Player", true), typeof(CustomPlayerStats)));
+		Host(gm);
+	}
+
+	// What the host needs: the hero with its skills, the creeps of both sides, a mob camp and a tower.
+	static void Host(GameObject gm)
+	{
+		GameObject icon = Obj("SkillIcon", null, typeof(SkillIconScript));
+		Obj("Iconlevel", Obj("IconLevelPlacement", icon.transform).transform, typeof(Animator));
+		Sprite("SkillBackground", icon.transform);
+		Engine.Prefab(icon);
+
+		GameObject beam = Obj("Beam", null);
+		Obj("LucentBeam", beam.transform, typeof(Animator), typeof(SpriteRenderer));
+		GameObject shot = Obj("Basic", null, typeof(NetworkView), typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(ProjectileBehaviour));
+		shot.GetComponent<CircleCollider2D>().radius = 0.1f;
+		Obj("BasicSprite", shot.transform, typeof(Animator), typeof(SpriteRenderer));
+		GameObject[] skills = {
+			Skill("LunaBeam", typeof(LunaBeamScript), Engine.Prefab(beam), icon, 1, 0),
+			Skill("SlowingShot", typeof(SlowingProjScript), Engine.Prefab(shot), icon, 0, 0),
+			Skill("SlowingShot2", typeof(SlowingProjScript), shot, icon, 0, 0),
+			Skill("SlowingShot3", typeof(SlowingProjScript), shot, icon, 0, 0),
+			Skill("LunaBeamUltimate", typeof(LunaBeamScript), beam, icon, 0, 1) };
+		GameObject hero = Unit("Hero", Pony("Hero", true), typeof(LunaVars), skills);
+		hero.GetComponent<defaultBodyVars>().ShowName = "Luna";
+		Set(gm.GetComponent<NetWorkSyncher>(), "Hero", hero);
+
+		GameObject attack = Engine.Prefab(Obj("Attack", null, typeof(SkillVars)));
+		GameObject dota = Obj("DotaManager", null, typeof(GameDotaManager));
+		Set(dota.GetComponent<GameDotaManager>(), "RadiantMeleeCreep", Unit("RadiantMeleeCreep", null, typeof(MeleeCreepsVars), attack).transform);
+		Set(dota.GetComponent<GameDotaManager>(), "RadiantRadiantCreep", Unit("RadiantRangedCreep", null, typeof(RangedCreepVars), attack).transform);
+		Set(dota.GetComponent<GameDotaManager>(), "DireMeleeCreep", Unit("DireMeleeCreep", null, typeof(MeleeCreepsVars), attack).transform);
+		Set(dota.GetComponent<GameDotaManager>(), "DireRangedCreep", Unit("DireRangedCreep", null, typeof(RangedCreepVars), attack).transform);
+		gm.GetComponent<GameFrame>().RadiantSpawn = new Vector3(-8, 0, 0);
+		gm.GetComponent<GameFrame>().DireSpawn = new Vector3(8, 0, 0);
+
+		Camp("MobCamp", new Vector3(0, 6, 0), 2, 1, 4, 2, Unit("Mob", null, typeof(UnitStats), attack), Unit("Mob", null, typeof(UnitStats), attack));
+		Camp("TowerCamp", new Vector3(-5, -5, 0), 1, 0, 1, 4, Unit("Tower", null, typeof(TowerVars), attack));
+	}
+
+	static GameObject Skill(string name, System.Type script, GameObject basic, GameObject icon, int level, int ultimate)
+	{
+		GameObject skill = Obj(name, null, typeof(SkillVars), script);
+		Set(skill.GetComponent<SkillVars>(), "_Icon", icon.transform);
+		skill.GetComponent<SkillVars>().level = level;
+		skill.GetComponent<SkillVars>().ultimate = ultimate;
+		Set(skill.GetComponent(script), "Basic", basic.transform);
+		Set(skill.GetComponent(script), "_icon", new Sprite { name = name });
+		return Engine.Prefab(skill);
+	}
+
+	static void Camp(string name, Vector3 at, int team, int protect, int chase, int def, params GameObject[] mobs)
+	{
+		mobSpawner camp = Obj(name, null, typeof(mobSpawner)).GetComponent<mobSpawner>();
+		camp.transform.position = at;
+		Set(camp, "SpawnList", mobs);
+		Set(camp, "Range", 1);
+		Set(camp, "ProtectRange", protect);
+		Set(camp, "ChaseRange", chase);
+		Set(camp, "DefRange", def);
+		Set(camp, "Team", team);
 	}
 
 	static ChatScript ChatBox(string name, Transform canvas, bool input)

@@ -33,8 +33,8 @@ public class Controls : MonoBehaviour {
     {
         GameObject.Find("Hider").transform.GetComponent<Renderer>().enabled=false;
         Camera.main.transform.position = new Vector3(0, 0, -20);
-		_synch=GameObject.Find("_GM").GetComponent<NetWorkSyncher>();
-		_frame=GameObject.Find("_GM").GetComponent<GameFrame>();
+		_synch=GameObject.Find("GM").GetComponent<NetWorkSyncher>();
+		_frame=GameObject.Find("GM").GetComponent<GameFrame>();
         
 		_game =_frame.players[ID].GetComponent<GameBodyVars>();
         _hitbox=_frame.players[ID].transform.Find("FullBlackCircle");

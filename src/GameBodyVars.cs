@@ -219,9 +219,19 @@ public class GameBodyVars : MonoBehaviour {
 	public void SetLevel(int lvl, int skillpoints){
 		level = lvl;
 		skillPoints = skillpoints;
+		maxhealth = _maxhealth + hpperlevel*(lvl-1);
+		maxmana = _maxmana + mpperlevel*(lvl-1);
+		healthregen = _healthregen + healthregenperlevel*(lvl-1);
+		mpregen = _mpregen + mpregenperlevel*(lvl-1);
+		attackdamage = _attackdamage + attackdamageperlevel*(lvl-1);
+		attackspeed = _attackspeed + attackspeedperlevel*(lvl-1);
+		expcurrent = _exp + expperlevel*(lvl-1);
+		_player.defSpeed = MoveSpeed;
 	}
 	void Start () {
 		SetLevel(1,1);
+		health = maxhealth;
+		mana = maxmana;
 		LoadStats();
 		_target = transform.Find("CharacterPrefab").transform.Find("CharacterPrefabAnim").transform.Find("_target").transform;
 	}

@@ -29,7 +29,12 @@ public class GameDotaManager : MonoBehaviour
 
     void Awake()
     {
-        _gameFrame = GameObject.Find("_GM").GetComponent<GameFrame>();
+        _gameFrame = GameObject.Find("GM").GetComponent<GameFrame>();
+    }
+
+    void Start()
+    {
+        InvokeRepeating("SpawnCreeps", 0, 30);
     }
 
     private void SpawnCreeps()
@@ -103,5 +108,6 @@ public class GameDotaManager : MonoBehaviour
         GoCreep.GetComponent<GameBodyVars>().Creep = true;
         GoCreep.GetComponent<GameBodyVars>().firstSpawn = true;
         GoCreep.GetComponent<AIManager>().AIon = true;
+        _gameFrame.GiveID(GoCreep.gameObject);
     }
 }

@@ -30,6 +30,13 @@ public class GameFrame : MonoBehaviour {
 		Destroy(players[IDtoRemove].gameObject);
 		players[IDtoRemove] = null;
 	}
+	// Files a unit the server made under the first free slot, on every peer.
+	public int GiveID(GameObject unit){
+		int id = 0;
+		while(players[id] != null) id++;
+		unit.GetComponent<NetworkView>().RPC("GiveObjectID", RPCMode.AllBuffered, unit.GetComponent<defaultBodyVars>().ShowName, id);
+		return id;
+	}
 	void CheckDistance(){
 		for(int i = 0;i<players.Length;i++){
 			if(i!=StaticNetInfo.id && players[i] != null && Vector2.Distance(players[StaticNetInfo.id].transform.position,players[i].transform.position)>30){

@@ -32,7 +32,7 @@ public class LunaBeamScript : MonoBehaviour
 
     void Start() 
 	{
-        NetWork = GameObject.Find("_GM").GetComponent<NetWorkSyncher>();
+        NetWork = GameObject.Find("GM").GetComponent<NetWorkSyncher>();
         _gameBody = transform.parent.GetComponent<GameBodyVars>();
         casting = false;
         _defBody = transform.parent.GetComponent<defaultBodyVars>();
@@ -62,9 +62,9 @@ public class LunaBeamScript : MonoBehaviour
     {
         yield return new WaitForSeconds(0.2f);
         enemyBody.GetComponent<GameBodyVars>().ReceiveDamage(Damage, 0, _defBody.ID);
-        GameObject.Find("_GM").GetComponent<NetWorkSyncher>().GetComponent<NetworkView>().RPC("SetHealth", RPCMode.Others, _connector.TargetID,
+        GameObject.Find("GM").GetComponent<NetWorkSyncher>().GetComponent<NetworkView>().RPC("SetHealth", RPCMode.Others, _connector.TargetID,
                     enemyBody.GetComponent<GameBodyVars>().health);
-        GameObject.Find("_GM").GetComponent<NetWorkSyncher>().GetComponent<NetworkView>().RPC("StunTarget", RPCMode.All, _connector.TargetID, 1.5f);
+        GameObject.Find("GM").GetComponent<NetWorkSyncher>().GetComponent<NetworkView>().RPC("StunTarget", RPCMode.All, _connector.TargetID, 1.5f);
     }
 
     private IEnumerator SetTimerBeforeVanish()
@@ -95,7 +95,7 @@ public class LunaBeamScript : MonoBehaviour
             _defBody.Moveable = false;
             _defBody.Go = 0;
             _targetID = t_ID;
-            enemyBody = GameObject.Find("_GM").GetComponent<GameFrame>().players[t_ID].transform;
+            enemyBody = GameObject.Find("GM").GetComponent<GameFrame>().players[t_ID].transform;
             _defBody.FollowID = -1;
         }
     }
@@ -104,7 +104,7 @@ public class LunaBeamScript : MonoBehaviour
     [RPC]
     private void ServerUse(int t_ID)
     {
-        GameFrame frame = GameObject.Find("_GM").GetComponent<GameFrame>();
+        GameFrame frame = GameObject.Find("GM").GetComponent<GameFrame>();
         if (t_ID < 0 || t_ID >= ((ICollection)frame.players).Count || frame.players[t_ID] == null)
         {
             return;

@@ -15,7 +15,7 @@ public class NetWorkSyncher : MonoBehaviour {
     GameObject ChatBubble;
 
     [SerializeField]
-    GameObject PlayerBody;
+    GameObject PlayerBody, Hero;
 
 
 	void Awake()
@@ -60,6 +60,12 @@ public class NetWorkSyncher : MonoBehaviour {
 	}
 
 	void Start () {
+		if (GameObject.Find("NetworkStorage").GetComponent<NetStore>().isServer) {
+			Network.InitializeServer(32, StaticNetInfo.port, false);
+			GameObject hero = Network.Instantiate(Hero, StaticNetInfo.InitialPosition, Quaternion.identity, 0) as GameObject;
+			StaticNetInfo.id = _control.ID = _gameFrame.GiveID(hero);
+			_control._initialize();
+		}
 		if (Network.isClient)
 			StaticNetInfo.ourBody = Network.Instantiate(PlayerBody, StaticNetInfo.InitialPosition, Quaternion.identity, 0) as GameObject;
 	}

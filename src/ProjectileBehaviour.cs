@@ -30,7 +30,7 @@ public class ProjectileBehaviour : MonoBehaviour
 	void Awake()
 	{
 		anim = transform.GetComponent<Animator>();
-		_game = GameObject.Find ("_GM").GetComponent<GameFrame>();
+		_game = GameObject.Find ("GM").GetComponent<GameFrame>();
 		// If every slot is taken, the projectile runs without being registered.
 		for (int i = 0; i <= _game.projectiles.Length-1;i++)
 		{
@@ -118,7 +118,7 @@ public class ProjectileBehaviour : MonoBehaviour
                     if (other.transform.parent.transform.parent.gameObject == _game.players[FollowingID].gameObject)
                     {
                         other.transform.parent.transform.parent.GetComponent<GameBodyVars>().ReceiveDamage(Damage, 0, OwnerID);
-                        GameObject.Find("_GM").GetComponent<NetWorkSyncher>().GetComponent<NetworkView>().RPC("SetHealth", RPCMode.Others, FollowingID, other.transform.parent.transform.parent.GetComponent<GameBodyVars>().health);
+                        GameObject.Find("GM").GetComponent<NetWorkSyncher>().GetComponent<NetworkView>().RPC("SetHealth", RPCMode.Others, FollowingID, other.transform.parent.transform.parent.GetComponent<GameBodyVars>().health);
                         transform.Find("BasicSprite").GetComponent<Animator>().SetTrigger("Die");
                         // Clearing flying stops the steering and prevents a second hit.
                         flying = false;

@@ -42,7 +42,7 @@ public class SlowingProjScript : MonoBehaviour {
 	// Use this for initialization
 	void Start () 
 	{
-		NetWork = GameObject.Find ("_GM").GetComponent<NetWorkSyncher> ();
+		NetWork = GameObject.Find ("GM").GetComponent<NetWorkSyncher> ();
 		_gameBody = transform.parent.GetComponent<GameBodyVars> ();
 		casting = false;
 		_defBody = transform.parent.GetComponent<defaultBodyVars> ();
@@ -106,7 +106,7 @@ public class SlowingProjScript : MonoBehaviour {
 	void ServerUse(int t_ID = -1, float x = 0, float y = 0)
 	{
 		
-		GameFrame frame = GameObject.Find ("_GM").GetComponent<GameFrame> ();
+		GameFrame frame = GameObject.Find ("GM").GetComponent<GameFrame> ();
 		// Rejects out-of-range, empty or dead targets, and any request made while on cooldown,
 		// before anything is broadcast.
 		if (t_ID < 0 || t_ID >= frame.players.Length || frame.players [t_ID] == null)

@@ -194,8 +194,8 @@ public class defaultBodyVars : MonoBehaviour {
 	}
 
 	private void PushIntoArray () {
+		_script.players [ID] = this.gameObject;
 		if (Network.isClient) {
-			_script.players [ID] = this.gameObject;
 			GetComponent<NetworkView>().RPC ("AskForStatus", RPCMode.Server, Network.player);
 		}
 	}

@@ -33,6 +33,7 @@ public class mobSpawner : MonoBehaviour {
 				MOB.GetComponent<GameBodyVars> ().Creep = true;
 				MOB.GetComponent<GameBodyVars> ().firstSpawn = true;
 				MOB.GetComponent<defaultBodyVars> ().ShowName = string.Empty;
+				_frame.GiveID (MOB);
 				MOB.GetComponent<AIManager> ().ChaseRange = ChaseRange;
 				MOB.GetComponent<AIManager> ().AIMode = 1;
 				MOB.GetComponent<AIManager> ().DefPosition = MOB.transform.position;

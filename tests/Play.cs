@@ -49,6 +49,17 @@ static class Play
 		Assert.Equal(1, Application.loadedLevel);
 	}
 
+	// Signs in and hosts: the world as the server, with the hero in control.
+	public static void Host()
+	{
+		SignIn();
+		Do("press Host");
+		Until(() => Application.loadedLevel == 2);
+		Do("frames 2");
+	}
+
+	public static GameObject[] Units => GameFrame.ThisGameFrame.players.Where(u => u != null).ToArray();
+
 	// Joins, makes the character and enters the world.
 	public static void Enter()
 	{

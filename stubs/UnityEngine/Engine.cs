@@ -335,6 +335,9 @@ namespace UnityEngine
             Network.Reset();
             Input.EndFrame();
             Physics2D.Reset();
+            GUI.Begin();
+            GUI.End();
+            UI.InputField.focused = null;
         }
     }
 }
