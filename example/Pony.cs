@@ -18,6 +18,7 @@ public static partial class Scenes
 		cp.GetComponent<BoxCollider>().size = new Vector3(0.8f, 1, 1);
 		cp.GetComponent<BoxCollider>().center = new Vector3(0, 0.4f, 0);
 		if (world) cp.AddComponent<MouseOverScript>();
+		if (world) cp.AddComponent<LunaAnimationSettings>();
 		GameObject anim = Obj("CharacterPrefabAnim", cp.transform, typeof(SubAnimManager), typeof(Animator), typeof(SpriteRenderer));
 		Transform tail = Obj("Tail", anim.transform).transform;
 		Sprite("TailMain", tail);

@@ -63,9 +63,10 @@ public static class Program
 			case "color": Engine.All.Select(g => g.GetComponent<ColorPicker>()).First(c => c != null).CurrentColor = new Color(F(w[1]), F(w[2]), F(w[3])); Run(1); return "";
 			case "hue": Engine.All.Select(g => g.GetComponent<Draggable>()).First(c => c != null).Drag(new Vector3(F(w[1]), 0, 0)); Run(1); return "";
 			case "server": return Server(w[1], w.Skip(2).ToArray());
+			case "player": Scenes.Server.OtherPlayer(Scenes.PlayerBody, w[1], new Vector3(F(w[2]), F(w[3]), 0), GameServer.NewCharacter); Run(1); return "";
 			case "show": return Show();
 			case "help": return "frames N | seconds S | mouse X Y | click [0|1] | key NAME | type TEXT | press NAME | slider NAME V | toggle NAME"
-				+ " | color R G B | hue H | server NAME ARGS... | show | quit\n";
+				+ " | color R G B | hue H | server NAME ARGS... | player NAME X Y | show | quit\n";
 			default: return "? unknown command: " + w[0] + "\n";
 		}
 	}
@@ -128,8 +129,15 @@ public static class Program
 			{
 				defaultBodyVars d = u.GetComponent<defaultBodyVars>();
 				GameBodyVars v = u.GetComponent<GameBodyVars>();
-				o.AppendLine(string.Format(CultureInfo.InvariantCulture, "unit {0} {1} team {2} at ({3:F2}, {4:F2}) health {5:F0}/{6:F0} target {7}{8}",
-					d.ID, d.ShowName, v.Team, u.transform.position.x, u.transform.position.y, v.health, v.maxhealth, d.TargetID, v.Dead ? " dead" : ""));
+				o.AppendLine(string.Format(CultureInfo.InvariantCulture, "unit {0} {1} team {2} at ({3:F2}, {4:F2}) health {5:F0}/{6:F0} target {7} plate {8}{9}{10}{11}{12}{13}{14}",
+					d.ID, d.ShowName, v.Team, u.transform.position.x, u.transform.position.y, v.health, v.maxhealth, d.TargetID,
+					v._NameText.GetComponent<Animator>().GetInteger("State"), d.Go != 0 ? " going to (" + d.CheckingX.ToString("F2", CultureInfo.InvariantCulture) + ", " + d.CheckingY.ToString("F2", CultureInfo.InvariantCulture) + ")" : "",
+					d.AnimationType > 0 ? " animation " + d.AnimationType : "", d.pinned ? " pinned with " + d.EmotionPartner : "", d.Flying ? " flying" : "",
+					d.Stunned || v.NumOfStuns > 0 ? " stunned" : "", v.Dead ? " dead" : ""));
+			}
+		if (MMOControls.current != null)
+			{
+				o.AppendLine("chosen: " + MMOControls.current.ChosenID);
 			}
 		return o.ToString();
 	}

@@ -8,6 +8,9 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
+	/// <summary>The player's body, which the game server also makes for other players.</summary>
+	public static GameObject PlayerBody;
+
 	static void World()
 	{
 		GameObject cam = Camera();
@@ -45,7 +48,9 @@ public static partial class Scenes
 		Button("No", ask.transform, panel, "noButton");
 		gm.GetComponent<NetWorkSyncher>().askPanel = panel;
 
-		Set(gm.GetComponent<NetWorkSyncher>(), "PlayerBody", Unit("Player", Pony("Player", true), typeof(CustomPlayerStats)));
+		PlayerBody = Unit("Player", Pony("Player", true), typeof(CustomPlayerStats));
+		Set(gm.GetComponent<NetWorkSyncher>(), "PlayerBody", PlayerBody);
+		Sprite("Arrow", null).AddComponent<ArrowScript>();
 		Host(gm);
 	}
 

@@ -51,7 +51,7 @@ public class AnimationManager : MonoBehaviour {
             bodyVars.eyeMood = 0;
             bodyVars.Go = 1;
             bodyVars.CancelAnimation(false);
-			GameFrame.ThisGameFrame.players[bodyVars.EmotionPartner].GetComponent<defaultBodyVars>().pinned=false;
+			bodyVars.pinned=false;
 		}
 
 		//FlipCheck

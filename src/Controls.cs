@@ -107,17 +107,17 @@ public class Controls : MonoBehaviour {
 
             if (playerVars._inControl)
             {
-                if (Input.GetMouseButtonDown(0)&&ChosenID>-1)
+                if (Input.GetMouseButtonDown(0)&&MMOControls.current.ChosenID>-1)
                 {
                     if (Network.isClient)
                     {
                     
-                            _synch.GetComponent<NetworkView>().RPC("RequestCharChange",RPCMode.Server,ID,ChosenID);
+                            _synch.GetComponent<NetworkView>().RPC("RequestCharChange",RPCMode.Server,ID,MMOControls.current.ChosenID);
                         
                     }
                     else
                     {
-						_synch.RequestCharChange(ID,ChosenID);
+						_synch.RequestCharChange(ID,MMOControls.current.ChosenID);
                         
                     }
                     
@@ -137,7 +137,7 @@ public class Controls : MonoBehaviour {
                 float mY = Input.mousePosition.y;
 
                 Vector2 v = Camera.main.ScreenToWorldPoint(new Vector3(mX, mY, 0));
-                _synch.GetComponent<NetworkView>().RPC("NetWorkSendMove", RPCMode.Server, v.x * 1f, v.y * 1f, ID);
+                _synch.GetComponent<NetworkView>().RPC("NetWorkSendMove", RPCMode.Server, v.x * 1f, v.y * 1f, _frame.players[ID].transform.position, ID);
             }
                 if (Input.GetKeyDown(KeyCode.Escape))
                 {

@@ -128,16 +128,16 @@ public class LunaBeamScript : MonoBehaviour
 
     private void UseClient()
     {
-        if (_controls.ChosenID >= 0 && _controls.ChosenID != _defBody.ID
+        if (MMOControls.current.ChosenID >= 0 && MMOControls.current.ChosenID != _defBody.ID
             && _connector.level > 0)
         {
             if (!Network.isServer)
             {
-                NetWork.GetComponent<NetworkView>().RPC("ServerUseSkill", RPCMode.Server, _connector.skillNum, _defBody.ID, 0, _controls.ChosenID, 0f, 0f);
+                NetWork.GetComponent<NetworkView>().RPC("ServerUseSkill", RPCMode.Server, _connector.skillNum, _defBody.ID, 0, MMOControls.current.ChosenID, 0f, 0f);
             }
             else
             {
-                NetWork.ServerUseSkill(_connector.skillNum, _defBody.ID, 0, _controls.ChosenID, 0f, 0f);
+                NetWork.ServerUseSkill(_connector.skillNum, _defBody.ID, 0, MMOControls.current.ChosenID, 0f, 0f);
             }
         }
     }

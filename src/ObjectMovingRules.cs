@@ -52,6 +52,7 @@ public class ObjectMovingRules : MonoBehaviour
     /// Within 0.1 units the target counts as reached: the body glides there over 0.1 seconds with
     /// iTween and stops instead of starting physics movement.
     /// </summary>
+    [RPC]
     public void GoTo(float _x, float _y)
     {
         if (bodyVars.FollowID >= 0)

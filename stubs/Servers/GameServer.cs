@@ -42,28 +42,39 @@ public class GameServer : INetworkServer
 	// A body the client made gets the next free id, its stored look and its stat preset's stats.
 	public void OnNetworkInstantiate(GameObject obj, NetworkPlayer owner)
 	{
+		string stored;
+		if (obj.GetComponent<defaultBodyVars>() != null)
+			Engine.EndOfFrame(() => Enter(obj, "Player", characters.TryGetValue(owner, out stored) ? stored : null));
+	}
+
+	/// <summary>Another player enters the world: the server makes their body on this client.</summary>
+	public GameObject OtherPlayer(GameObject prefab, string name, Vector3 at, string character)
+	{
+		GameObject obj = (GameObject)Object.Instantiate(prefab, at, Quaternion.identity);
+		Network.AllocateSceneView(obj.GetComponent<NetworkView>());
+		Enter(obj, name, character);
+		return obj;
+	}
+
+	private void Enter(GameObject obj, string name, string character)
+	{
 		defaultBodyVars body = obj.GetComponent<defaultBodyVars>();
-		if (body == null) return;
-		Engine.EndOfFrame(() =>
+		GameObject[] players = GameFrame.ThisGameFrame.players;
+		int id = 0;
+		while (players[id] != null) id++;
+		if (character != null)
 		{
-			GameObject[] players = GameFrame.ThisGameFrame.players;
-			int id = 0;
-			while (players[id] != null) id++;
-			string stored;
-			if (characters.TryGetValue(owner, out stored))
-			{
-				string[] look = stored.Split('#');
-				body.ManeColor = Utils.HexToColor(look[0]);
-				body.CoatColor = Utils.HexToColor(look[1]);
-				body.EyeColor = Utils.HexToColor(look[2]);
-			}
-			obj.GetComponent<NetworkView>().ReceiveFromServer("GiveObjectID", "Player", id);
-			GameBodyVars v = obj.GetComponent<GameBodyVars>();
-			NetworkView gm = GameObject.Find("GM").GetComponent<NetworkView>();
-			gm.ReceiveFromServer("StatsCheck", id, string.Format(CultureInfo.InvariantCulture, "{0}#{1}#{2}#{3}#{4}",
-				(int)v._maxhealth, v._healthregen, v.MoveSpeed, v.AttackDelay, v.Team));
-			gm.ReceiveFromServer("SetHealth", (int)v._maxhealth, (int)v._maxhealth, id);
-		});
+			string[] look = character.Split('#');
+			body.ManeColor = Utils.HexToColor(look[0]);
+			body.CoatColor = Utils.HexToColor(look[1]);
+			body.EyeColor = Utils.HexToColor(look[2]);
+		}
+		obj.GetComponent<NetworkView>().ReceiveFromServer("GiveObjectID", name, id);
+		GameBodyVars v = obj.GetComponent<GameBodyVars>();
+		NetworkView gm = GameObject.Find("GM").GetComponent<NetworkView>();
+		gm.ReceiveFromServer("StatsCheck", id, string.Format(CultureInfo.InvariantCulture, "{0}#{1}#{2}#{3}#{4}",
+			(int)v._maxhealth, v._healthregen, v.MoveSpeed, v.AttackDelay, v.Team));
+		gm.ReceiveFromServer("SetHealth", (int)v._maxhealth, (int)v._maxhealth, id);
 	}
 
 	private void Answer(NetworkView view, string name, params object[] args)

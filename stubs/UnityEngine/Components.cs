@@ -175,7 +175,8 @@ namespace UnityEngine
 
         internal static void Step(float dt)
         {
-            foreach (Rigidbody2D b in Engine.All.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Rigidbody2D>().ToList())
+            // As in Unity 5, a kinematic body is not moved by its velocity.
+            foreach (Rigidbody2D b in Engine.All.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Rigidbody2D>().Where(b => !b.isKinematic).ToList())
                 b.transform.position += (Vector3)(b.velocity * dt);
             var cols = Engine.All.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Collider2D>().Where(c => c.enabled).ToList();
             var now = new HashSet<(Collider2D, Collider2D)>();
