@@ -64,9 +64,10 @@ public static class Program
 			case "hue": Engine.All.Select(g => g.GetComponent<Draggable>()).First(c => c != null).Drag(new Vector3(F(w[1]), 0, 0)); Run(1); return "";
 			case "server": return Server(w[1], w.Skip(2).ToArray());
 			case "player": Scenes.Server.OtherPlayer(Scenes.PlayerBody, w[1], new Vector3(F(w[2]), F(w[3]), 0), GameServer.NewCharacter); Run(1); return "";
+			case "disconnect": Network.Disconnect(); Run(1); return "";
 			case "show": return Show();
 			case "help": return "frames N | seconds S | mouse X Y | click [0|1] | key NAME | type TEXT | press NAME | slider NAME V | toggle NAME"
-				+ " | color R G B | hue H | server NAME ARGS... | player NAME X Y | show | quit\n";
+				+ " | color R G B | hue H | server NAME ARGS... | player NAME X Y | disconnect | show | quit\n";
 			default: return "? unknown command: " + w[0] + "\n";
 		}
 	}
@@ -114,6 +115,9 @@ public static class Program
 			if (t != null && t.text != "" && g.GetComponent<TextText>() == null) o.AppendLine("text " + g.name + ": " + t.text.Replace(Environment.NewLine, " | "));
 			InputField f = g.GetComponent<InputField>();
 			if (f != null) o.AppendLine("field " + g.name + ": [" + f.text + "]" + (f.isFocused ? " (focused)" : ""));
+			TextText bubble = g.GetComponent<TextText>();
+			if (bubble != null && bubble._T != null && bubble._T.transform.parent != null && bubble._T.transform.parent.GetComponent<ChatBubbleManager>() != null)
+				o.AppendLine("bubble over " + bubble._T.transform.parent.parent.GetComponent<defaultBodyVars>().ShowName + ": " + t.text);
 			Button b = g.GetComponent<Button>();
 			if (b != null && Scenes.Panels.All(p => p == null || p.transform.localPosition.magnitude < 1000 || !IsUnder(g.transform, p.transform)))
 				o.AppendLine("button " + g.name + (b.interactable ? "" : " (off)"));

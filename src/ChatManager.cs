@@ -30,7 +30,7 @@ public class ChatManager : MonoBehaviour {
             GameObject g=Instantiate(ChatBubble);
             g.GetComponent<ChatBubbleManager>().SetupBubble(text,_frame.players[id]);
             g.transform.parent = _frame.players[id].transform;
-            g.transform.localPosition = new Vector3(0, 1 + _frame.players[_control.ID].GetComponent<GameBodyVars>().hpbarYoff,0);
+            g.transform.localPosition = new Vector3(0, 1 + _frame.players[id].GetComponent<GameBodyVars>().hpbarYoff,0);
 
         }
     }

@@ -15,6 +15,7 @@ public class GameServer : INetworkServer
 	public Vector3 Spawn = new Vector3(2, 1, 0);
 	public readonly List<NetworkPlayer> clients = new List<NetworkPlayer>();
 	public readonly Dictionary<NetworkPlayer, string> characters = new Dictionary<NetworkPlayer, string>();
+	private readonly Dictionary<NetworkPlayer, int> bodies = new Dictionary<NetworkPlayer, int>();
 
 	public void OnConnected(NetworkPlayer client)
 	{
@@ -34,6 +35,9 @@ public class GameServer : INetworkServer
 				characters[sender] = (string)args[1];
 				Answer(view, "AcceptedPlayer", Spawn);
 				return true;
+			case "SendChatMessage":
+				Answer(view, "SendChatMessage_I", "Player", bodies[sender], args[0], 0);
+				return true;
 			default:
 				return false;
 		}
@@ -44,7 +48,7 @@ public class GameServer : INetworkServer
 	{
 		string stored;
 		if (obj.GetComponent<defaultBodyVars>() != null)
-			Engine.EndOfFrame(() => Enter(obj, "Player", characters.TryGetValue(owner, out stored) ? stored : null));
+			Engine.EndOfFrame(() => bodies[owner] = Enter(obj, "Player", characters.TryGetValue(owner, out stored) ? stored : null));
 	}
 
 	/// <summary>Another player enters the world: the server makes their body on this client.</summary>
@@ -56,7 +60,7 @@ public class GameServer : INetworkServer
 		return obj;
 	}
 
-	private void Enter(GameObject obj, string name, string character)
+	private int Enter(GameObject obj, string name, string character)
 	{
 		defaultBodyVars body = obj.GetComponent<defaultBodyVars>();
 		GameObject[] players = GameFrame.ThisGameFrame.players;
@@ -75,6 +79,7 @@ public class GameServer : INetworkServer
 		gm.ReceiveFromServer("StatsCheck", id, string.Format(CultureInfo.InvariantCulture, "{0}#{1}#{2}#{3}#{4}",
 			(int)v._maxhealth, v._healthregen, v.MoveSpeed, v.AttackDelay, v.Team));
 		gm.ReceiveFromServer("SetHealth", (int)v._maxhealth, (int)v._maxhealth, id);
+		return id;
 	}
 
 	private void Answer(NetworkView view, string name, params object[] args)
