@@ -115,6 +115,10 @@ public static class Program
 			if (t != null && t.text != "" && g.GetComponent<TextText>() == null) o.AppendLine("text " + g.name + ": " + t.text.Replace(Environment.NewLine, " | "));
 			InputField f = g.GetComponent<InputField>();
 			if (f != null) o.AppendLine("field " + g.name + ": [" + f.text + "]" + (f.isFocused ? " (focused)" : ""));
+			if (g.GetComponent<ProjectileManager>() != null || g.GetComponent<LineManager>() != null || g.GetComponent<TestLineRendering>() != null
+				|| g.GetComponent<TimedSpawner>() != null || g.GetComponent<RedThingRemoval>() != null)
+				o.AppendLine(string.Format(CultureInfo.InvariantCulture, "effect {0} at ({1:F2}, {2:F2}) {3}", g.name, g.transform.position.x, g.transform.position.y,
+					g.GetComponentsInChildren<Renderer>().Any(r => r.enabled) ? "shown" : "hidden"));
 			TextText bubble = g.GetComponent<TextText>();
 			if (bubble != null && bubble._T != null && bubble._T.transform.parent != null && bubble._T.transform.parent.GetComponent<ChatBubbleManager>() != null)
 				o.AppendLine("bubble over " + bubble._T.transform.parent.parent.GetComponent<defaultBodyVars>().ShowName + ": " + t.text);

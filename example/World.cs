@@ -23,6 +23,8 @@ public static partial class Scenes
 		controls.GetComponent<Controls>().ID = -1;
 		GameObject gm = Obj("GM", null, typeof(NetworkView), typeof(GameFrame), typeof(NetWorkSyncher), typeof(ChatManager), typeof(SkillDataBaseScript));
 		Network.AllocateSceneView(gm.GetComponent<NetworkView>());
+		// As Unity's load order has it, the frame is there before the spells' data is read.
+		GameFrame.ThisGameFrame = gm.GetComponent<GameFrame>();
 
 		// The chat boxes: Test, for system lines, starts first, so the main box is ChatScript.TalkChat.
 		ChatScript test = ChatBox("Test", canvas, false);
@@ -51,6 +53,7 @@ public static partial class Scenes
 		PlayerBody = Unit("Player", Pony("Player", true), typeof(CustomPlayerStats));
 		Set(gm.GetComponent<NetWorkSyncher>(), "PlayerBody", PlayerBody);
 		Sprite("Arrow", null).AddComponent<ArrowScript>();
+		Spells(gm.GetComponent<SkillDataBaseScript>());
 		Host(gm);
 	}
 
@@ -111,6 +114,54 @@ public static partial class Scenes
 		Set(camp, "ChaseRange", chase);
 		Set(camp, "DefRange", def);
 		Set(camp, "Team", team);
+	}
+
+	static GameObject Effect(string name, bool instahit = false)
+	{
+		GameObject e = Obj(name, null, typeof(SpriteRenderer), typeof(Animator), typeof(ProjectileManager));
+		e.GetComponent<ProjectileManager>().subPos = new Vector3(0.3f, 0.5f, 0);
+		e.GetComponent<ProjectileManager>().Instahit = instahit;
+		return Engine.Prefab(e);
+	}
+
+	// The spells that MMOControls.LoadSkills names (0 to 12), made from four configurations in turn:
+	// 0 a bullet from the magic anchor with a warning line, 1 a static effect and a hit effect,
+	// 2 the rope with a hit effect, 3 an instant hit with a static effect.
+	static void Spells(SkillDataBaseScript db)
+	{
+		GameObject warning = Engine.Prefab(Obj("Warning", null, typeof(LineRenderer), typeof(LineManager)));
+		GameObject rope = Engine.Prefab(Obj("Rope", null, typeof(LineRenderer), typeof(TestLineRendering)));
+		GameObject roped = Engine.Prefab(Obj("Roped", null, typeof(SpriteRenderer), typeof(TimedSpawner)));
+		GameObject flying = Obj("RopeEnd", null, typeof(SpriteRenderer), typeof(TimedSpawner));
+		Obj("Anchor", flying.transform);
+		Engine.Prefab(flying);
+		db._SkillDB = new GameObject[13];
+		for (int i = 0; i < 13; i++)
+		{
+			GameObject spell = Obj("Spell" + i, null, typeof(SkillCastingManager), typeof(RopeScript));
+			SkillCastingManager cast = spell.GetComponent<SkillCastingManager>();
+			int kind = i % 4;
+			cast.CastingTime = 0.5f + 0.1f * kind;
+			cast.AnimationNum = 2 + kind;
+			cast.AnimationMood = 3;
+			cast.MoodDuration = 1;
+			cast.Stopping = kind != 0;
+			cast.ChaseSide = kind == 0;
+			cast.AttackDelayDependant = kind == 1;
+			cast.WarningType = kind == 0 ? 1 : 0;
+			cast.WarningGO = warning;
+			cast.AnchorEffect = kind == 0 ? Effect("AnchorEffect" + i) : null;
+			cast.Bullet = kind == 0 || kind == 3 ? Effect("Bullet" + i, kind == 3) : null;
+			cast.StaticEffect = kind == 1 || kind == 3 ? Effect("StaticEffect" + i) : null;
+			cast.HitEffect = kind == 1 || kind == 2 ? Effect("HitEffect" + i) : null;
+			cast.RopeSpell = kind == 2;
+			RopeScript r = spell.GetComponent<RopeScript>();
+			r.obj = rope;
+			r.RopedGO = roped;
+			r.FlyingThingGO = flying;
+			db._SkillDB[i] = Engine.Prefab(spell);
+		}
+		db._EffectDB = new[] { Effect("Effect0"), Engine.Prefab(Obj("RedThing", null, typeof(SpriteRenderer), typeof(RedThingRemoval))), Effect("AoE") };
 	}
 
 	static ChatScript ChatBox(string name, Transform canvas, bool input)

@@ -44,7 +44,7 @@ public class ProjectileManager : MonoBehaviour {
 	}
 
 	public void Launch () {
-		if (!Current() || GameFrame.ThisGameFrame.players[followID] == null) {
+		if (!Current() || followID < 0 || GameFrame.ThisGameFrame.players[followID] == null) {
 			Die();
 			return;
 		}

@@ -16,6 +16,7 @@ public class GameServer : INetworkServer
 	public readonly List<NetworkPlayer> clients = new List<NetworkPlayer>();
 	public readonly Dictionary<NetworkPlayer, string> characters = new Dictionary<NetworkPlayer, string>();
 	private readonly Dictionary<NetworkPlayer, int> bodies = new Dictionary<NetworkPlayer, int>();
+	private int hash;
 
 	public void OnConnected(NetworkPlayer client)
 	{
@@ -34,6 +35,9 @@ public class GameServer : INetworkServer
 			case "SendCharacterInfo":
 				characters[sender] = (string)args[1];
 				Answer(view, "AcceptedPlayer", Spawn);
+				return true;
+			case "ClientUseSpell":
+				Answer(view, "ServerUseSpell", args[0], args[1], args[2], args[3], ++hash);
 				return true;
 			case "SendChatMessage":
 				Answer(view, "SendChatMessage_I", "Player", bodies[sender], args[0], 0);
@@ -72,6 +76,7 @@ public class GameServer : INetworkServer
 			body.ManeColor = Utils.HexToColor(look[0]);
 			body.CoatColor = Utils.HexToColor(look[1]);
 			body.EyeColor = Utils.HexToColor(look[2]);
+			obj.GetComponent<CharacterColorManager>().ChangeRace(int.Parse(look[3]));
 		}
 		obj.GetComponent<NetworkView>().ReceiveFromServer("GiveObjectID", name, id);
 		GameBodyVars v = obj.GetComponent<GameBodyVars>();
