@@ -19,7 +19,7 @@ public static partial class Scenes
 		cp.GetComponent<BoxCollider>().center = new Vector3(0, 0.4f, 0);
 		if (world) cp.AddComponent<MouseOverScript>();
 		if (world) cp.AddComponent<LunaAnimationSettings>();
-		GameObject anim = Obj("CharacterPrefabAnim", cp.transform, typeof(SubAnimManager), typeof(Animator), typeof(SpriteRenderer));
+		GameObject anim = Obj("CharacterPrefabAnim", cp.transform, typeof(SubAnimManager), typeof(Animator), typeof(SpriteRenderer), typeof(CastClip));
 		Transform tail = Obj("Tail", anim.transform).transform;
 		Sprite("TailMain", tail);
 		Sprite("TailSub", tail);
@@ -62,7 +62,7 @@ public static partial class Scenes
 		{
 			GameObject cp = Obj("CharacterPrefab", u.transform, typeof(AnimationManager), typeof(BoxCollider), typeof(MouseOverScript));
 			cp.GetComponent<BoxCollider>().center = new Vector3(0, 0.3f, 0);
-			Obj("_target", Obj("CharacterPrefabAnim", cp.transform, typeof(SubAnimManager), typeof(Animator), typeof(SpriteRenderer)).transform);
+			Obj("_target", Obj("CharacterPrefabAnim", cp.transform, typeof(SubAnimManager), typeof(Animator), typeof(SpriteRenderer), typeof(CastClip)).transform);
 		}
 		foreach (Type t in new[] { typeof(NetworkView), typeof(Rigidbody2D), typeof(defaultBodyVars), typeof(GameBodyVars), typeof(ObjectMovingRules),
 			typeof(CharacterStats), typeof(PersonalBubbleManager), typeof(AIManager), typeof(PlayerVariables), typeof(SkillManager), preset })
@@ -71,6 +71,7 @@ public static partial class Scenes
 		d.anim = u.transform.Find("CharacterPrefab/CharacterPrefabAnim").GetComponent<Animator>();
 		d.MagicAnchor = u.transform.Find("CharacterPrefab/CharacterPrefabAnim/Ear/Main/MagicAnchor")?.gameObject;
 		d.IsAPlayer = look != null;
+		d.SideLook = -1;
 		GameBodyVars v = u.GetComponent<GameBodyVars>();
 		Set(v, "_hitBoxMain", unitParts[0]);
 		Set(v, "_BarsMain", unitParts[1]);

@@ -119,6 +119,12 @@ public static class Program
 				|| g.GetComponent<TimedSpawner>() != null || g.GetComponent<RedThingRemoval>() != null)
 				o.AppendLine(string.Format(CultureInfo.InvariantCulture, "effect {0} at ({1:F2}, {2:F2}) {3}", g.name, g.transform.position.x, g.transform.position.y,
 					g.GetComponentsInChildren<Renderer>().Any(r => r.enabled) ? "shown" : "hidden"));
+			if (g.GetComponent<ProjectileBehaviour>() != null)
+				o.AppendLine(string.Format(CultureInfo.InvariantCulture, "projectile {0} at ({1:F2}, {2:F2}){3}", g.GetComponent<NetworkView>().viewID, g.transform.position.x,
+					g.transform.position.y, g.GetComponent<ProjectileBehaviour>().flying ? " following " + g.GetComponent<ProjectileBehaviour>().FollowingID : ""));
+			if (g.GetComponent<SkillIconScript>() != null)
+				o.AppendLine("icon " + g.name + " level " + g.transform.Find("IconLevelPlacement/Iconlevel").GetComponent<Animator>().GetInteger("LevelNum"));
+			if (g.GetComponent<DamageTextScript>() != null) o.AppendLine("damage text: " + g.GetComponent<TextMesh>().text);
 			TextText bubble = g.GetComponent<TextText>();
 			if (bubble != null && bubble._T != null && bubble._T.transform.parent != null && bubble._T.transform.parent.GetComponent<ChatBubbleManager>() != null)
 				o.AppendLine("bubble over " + bubble._T.transform.parent.parent.GetComponent<defaultBodyVars>().ShowName + ": " + t.text);
@@ -143,6 +149,13 @@ public static class Program
 					d.AnimationType > 0 ? " animation " + d.AnimationType : "", d.pinned ? " pinned with " + d.EmotionPartner : "", d.Flying ? " flying" : "",
 					d.Stunned || v.NumOfStuns > 0 ? " stunned" : "", v.Dead ? " dead" : ""));
 			}
+		Controls hero = Engine.All.Select(g => g.GetComponent<Controls>()).FirstOrDefault(x => x != null && x.inControl);
+		if (hero != null)
+		{
+			GameBodyVars v = GameFrame.ThisGameFrame.players[hero.ID].GetComponent<GameBodyVars>();
+			o.AppendLine("hero: level " + v.level + " exp " + v.exp + " skill points " + v.skillPoints + " skills " + string.Join(", ",
+				v.GetComponent<SkillManager>()._scriptSkills.Select(s => s.name.Replace("(Clone)", "") + " " + s.GetComponent<SkillVars>().level + (s.GetComponent<SkillVars>().onCooldown ? " (cooldown)" : ""))));
+		}
 		if (MMOControls.current != null)
 			{
 				o.AppendLine("chosen: " + MMOControls.current.ChosenID);

@@ -78,6 +78,7 @@ public static partial class Scenes
 			Skill("LunaBeamUltimate", typeof(LunaBeamScript), beam, icon, 0, 1) };
 		GameObject hero = Unit("Hero", Pony("Hero", true), typeof(LunaVars), skills);
 		hero.GetComponent<defaultBodyVars>().ShowName = "Luna";
+		hero.GetComponent<GameBodyVars>().MaxExp = 50;
 		Set(gm.GetComponent<NetWorkSyncher>(), "Hero", hero);
 
 		GameObject attack = Engine.Prefab(Obj("Attack", null, typeof(SkillVars)));

@@ -384,6 +384,7 @@ public class NetWorkSyncher : MonoBehaviour {
     {
         foreach (GameObject player in _gameFrame.players)
         {
+            if(player!=null)
             player.GetComponent<GameBodyVars>()._attackspeed = speed;
         }
     }
@@ -456,7 +457,7 @@ public class NetWorkSyncher : MonoBehaviour {
 	{
 		foreach (GameObject projectile in _gameFrame.projectiles)
 		{
-			if(projectile.GetComponent<NetworkView>().viewID.ToString()==viewID)
+			if(projectile!=null && projectile.GetComponent<NetworkView>().viewID.ToString()==viewID)
 			{
 				projectile.GetComponent<ProjectileBehaviour>().FollowingID = PlyID;
 				projectile.GetComponent<ProjectileBehaviour>().OwnerID = PlySource;

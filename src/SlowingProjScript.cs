@@ -108,11 +108,11 @@ public class SlowingProjScript : MonoBehaviour {
 		
 		GameFrame frame = GameObject.Find ("GM").GetComponent<GameFrame> ();
 		// Rejects out-of-range, empty or dead targets, and any request made while on cooldown,
-		// before anything is broadcast.
-		if (t_ID < 0 || t_ID >= frame.players.Length || frame.players [t_ID] == null)
+		// before anything is broadcast; a point shot has no target (-1).
+		if (t_ID < -1 || t_ID >= frame.players.Length || (t_ID >= 0 && frame.players [t_ID] == null))
 			return;
-		enemyBody = frame.players [t_ID].transform;
-		if (!_connector.onCooldown && !enemyBody.GetComponent<GameBodyVars> ().Dead)	
+		enemyBody = t_ID < 0 ? null : frame.players [t_ID].transform;
+		if (!_connector.onCooldown && (enemyBody == null || !enemyBody.GetComponent<GameBodyVars> ().Dead))	
 		{
             _defBody.currentSpell = _connector.skillNum;
             _targetID = t_ID;
@@ -170,7 +170,7 @@ public class SlowingProjScript : MonoBehaviour {
 		if (_connector.triggeredServer)
 		{
 			_connector.triggeredServer = false;
-			ServerUse(_connector.TargetID);
+			ServerUse(_connector.TargetID, _connector._x, _connector._y);
 		}
 
 		if (_connector.triggered)
