@@ -147,7 +147,9 @@ public static class Program
 					d.ID, d.ShowName, v.Team, u.transform.position.x, u.transform.position.y, v.health, v.maxhealth, d.TargetID,
 					v._NameText.GetComponent<Animator>().GetInteger("State"), d.Go != 0 ? " going to (" + d.CheckingX.ToString("F2", CultureInfo.InvariantCulture) + ", " + d.CheckingY.ToString("F2", CultureInfo.InvariantCulture) + ")" : "",
 					d.AnimationType > 0 ? " animation " + d.AnimationType : "", d.pinned ? " pinned with " + d.EmotionPartner : "", d.Flying ? " flying" : "",
-					d.Stunned || v.NumOfStuns > 0 ? " stunned" : "", v.Dead ? " dead" : ""));
+					d.Stunned || v.NumOfStuns > 0 ? " stunned" : "", v.Dead ? " dead" : "")
+					+ (u.GetComponent<SkillManager>()._scriptSkills.Length > 0 && u.GetComponent<SkillManager>()._scriptSkills[0].GetComponent<SkillVars>().AgrID >= 0
+						? " attacking " + u.GetComponent<SkillManager>()._scriptSkills[0].GetComponent<SkillVars>().AgrID : ""));
 			}
 		Controls hero = Engine.All.Select(g => g.GetComponent<Controls>()).FirstOrDefault(x => x != null && x.inControl);
 		if (hero != null)

@@ -60,7 +60,13 @@ public class AIManager : MonoBehaviour
     {
         if (Network.isServer)
         {
+            SetNewLocation();
         }
+    }
+
+    private void FixedUpdate()
+    {
+        AIupdate();
     }
 
     public void TriggerAttacked(int by)
@@ -86,7 +92,20 @@ public class AIManager : MonoBehaviour
 
     private int FindClosestTarget(float r)
     {
-        return 0;
+        int closest = -1;
+        for (int i = 0; i < _gameFrame.players.Length; i++)
+        {
+            GameObject p = _gameFrame.players[i];
+            if (p == null || p.GetComponent<GameBodyVars>().Team == _gamePlayer.Team || p.GetComponent<GameBodyVars>().Dead)
+                continue;
+            float d = Utils.GetRange(p.transform.position, transform.position);
+            if (d <= r)
+            {
+                r = d;
+                closest = i;
+            }
+        }
+        return closest;
     }
 
     private void AIupdate()
@@ -134,6 +153,7 @@ public class AIManager : MonoBehaviour
                         Aggr = -1;
                         x_go = RealDefPosition.x;
                         y_go = RealDefPosition.y;
+                        GetComponent<ObjectMovingRules>().GoTo(x_go, y_go);
                     }
                 }
                 else if (!FocusingTarget || new Vector2(x_go, y_go) != new Vector2(RealDefPosition.x, RealDefPosition.y))
@@ -143,6 +163,7 @@ public class AIManager : MonoBehaviour
                     Skills._scriptSkills[0].GetComponent<SkillVars>().AgrID = -1;
                     x_go = RealDefPosition.x;
                     y_go = RealDefPosition.y;
+                    GetComponent<ObjectMovingRules>().GoTo(x_go, y_go);
                     Aggr = -1;
                 }
             }
