@@ -64,10 +64,11 @@ public static class Program
 			case "hue": Engine.All.Select(g => g.GetComponent<Draggable>()).First(c => c != null).Drag(new Vector3(F(w[1]), 0, 0)); Run(1); return "";
 			case "server": return Server(w[1], w.Skip(2).ToArray());
 			case "player": Scenes.Server.OtherPlayer(Scenes.PlayerBody, w[1], new Vector3(F(w[2]), F(w[3]), 0), GameServer.NewCharacter); Run(1); return "";
+			case "event": GameObject.Find(w[1]).SendMessage(w[2]); Run(1); return "";
 			case "disconnect": Network.Disconnect(); Run(1); return "";
 			case "show": return Show();
 			case "help": return "frames N | seconds S | mouse X Y | click [0|1] | key NAME | type TEXT | press NAME | slider NAME V | toggle NAME"
-				+ " | color R G B | hue H | server NAME ARGS... | player NAME X Y | disconnect | show | quit\n";
+				+ " | color R G B | hue H | server NAME ARGS... | player NAME X Y | event OBJECT METHOD | disconnect | show | quit\n";
 			default: return "? unknown command: " + w[0] + "\n";
 		}
 	}
@@ -125,6 +126,14 @@ public static class Program
 			if (g.GetComponent<SkillIconScript>() != null)
 				o.AppendLine("icon " + g.name + " level " + g.transform.Find("IconLevelPlacement/Iconlevel").GetComponent<Animator>().GetInteger("LevelNum"));
 			if (g.GetComponent<DamageTextScript>() != null) o.AppendLine("damage text: " + g.GetComponent<TextMesh>().text);
+			if (g.GetComponent<MonoBehaviour>() is EasySprite_8bit_gb || g.GetComponent<EasySprite_Clip>() != null || g.GetComponent<EasySprite_Hologram>() != null
+				|| g.GetComponent<TransparencyManager>() != null || g.GetComponent<SpawnHiderScript>() != null)
+			{
+				Renderer r = g.GetComponent<Renderer>();
+				o.AppendLine(string.Format(CultureInfo.InvariantCulture, "sprite {0}: {1} shader {2} _Alpha {3:F2} alpha {4:F2}", g.name, r.enabled ? "shown" : "hidden",
+					r.sharedMaterial?.shader?.name, r.sharedMaterial?.GetFloat("_Alpha"), r.sharedMaterial?.color.a));
+			}
+			if (g.GetComponent<TextMesh>() != null && g.GetComponent<DamageTextScript>() == null) o.AppendLine("label " + g.name + ": " + g.GetComponent<TextMesh>().text);
 			TextText bubble = g.GetComponent<TextText>();
 			if (bubble != null && bubble._T != null && bubble._T.transform.parent != null && bubble._T.transform.parent.GetComponent<ChatBubbleManager>() != null)
 				o.AppendLine("bubble over " + bubble._T.transform.parent.parent.GetComponent<defaultBodyVars>().ShowName + ": " + t.text);
@@ -143,11 +152,11 @@ public static class Program
 			{
 				defaultBodyVars d = u.GetComponent<defaultBodyVars>();
 				GameBodyVars v = u.GetComponent<GameBodyVars>();
-				o.AppendLine(string.Format(CultureInfo.InvariantCulture, "unit {0} {1} team {2} at ({3:F2}, {4:F2}) health {5:F0}/{6:F0} target {7} plate {8}{9}{10}{11}{12}{13}{14}",
+				o.AppendLine(string.Format(CultureInfo.InvariantCulture, "unit {0} {1} team {2} at ({3:F2}, {4:F2}) health {5:F0}/{6:F0} mana {15:F0} speed {16:F2} target {7} plate {8}{9}{10}{11}{12}{13}{14}",
 					d.ID, d.ShowName, v.Team, u.transform.position.x, u.transform.position.y, v.health, v.maxhealth, d.TargetID,
 					v._NameText.GetComponent<Animator>().GetInteger("State"), d.Go != 0 ? " going to (" + d.CheckingX.ToString("F2", CultureInfo.InvariantCulture) + ", " + d.CheckingY.ToString("F2", CultureInfo.InvariantCulture) + ")" : "",
 					d.AnimationType > 0 ? " animation " + d.AnimationType : "", d.pinned ? " pinned with " + d.EmotionPartner : "", d.Flying ? " flying" : "",
-					d.Stunned || v.NumOfStuns > 0 ? " stunned" : "", v.Dead ? " dead" : "")
+					d.Stunned || v.NumOfStuns > 0 ? " stunned" : "", v.Dead ? " dead" : "", v.mana, d.MaxSpeed)
 					+ (u.GetComponent<SkillManager>()._scriptSkills.Length > 0 && u.GetComponent<SkillManager>()._scriptSkills[0].GetComponent<SkillVars>().AgrID >= 0
 						? " attacking " + u.GetComponent<SkillManager>()._scriptSkills[0].GetComponent<SkillVars>().AgrID : ""));
 			}

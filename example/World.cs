@@ -54,6 +54,7 @@ public static partial class Scenes
 		Set(gm.GetComponent<NetWorkSyncher>(), "PlayerBody", PlayerBody);
 		Sprite("Arrow", null).AddComponent<ArrowScript>();
 		Spells(gm.GetComponent<SkillDataBaseScript>());
+		Helpers();
 		Host(gm);
 	}
 
@@ -115,6 +116,28 @@ public static partial class Scenes
 		Set(camp, "ChaseRange", chase);
 		Set(camp, "DefRange", def);
 		Set(camp, "Team", team);
+	}
+
+	// One object for each visual helper.
+	static void Helpers()
+	{
+		Obj("GameBoy", null, typeof(SpriteRenderer), typeof(EasySprite_8bit_gb)).transform.position = new Vector3(-3, 3, 0);
+		Obj("Clip", null, typeof(SpriteRenderer), typeof(EasySprite_Clip)).GetComponent<EasySprite_Clip>()._ClipLeft = 0.25f;
+		Obj("Hologram", null, typeof(SpriteRenderer), typeof(EasySprite_Hologram)).GetComponent<EasySprite_Hologram>()._Alpha = 0.8f;
+		GameObject tree = Obj("Tree", null, typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(TransparencyManager));
+		tree.transform.position = new Vector3(3, -3, 0);
+		tree.GetComponent<CircleCollider2D>().radius = 1;
+		tree.GetComponent<CircleCollider2D>().isTrigger = true;
+		Obj("Sorted", null, typeof(SortingManagerScript)).transform.position = new Vector3(1, 2, 0);
+		Obj("ScreenScaled", null, typeof(ScreenHeigthPositionAuto));
+		Obj("SpawnHider", null, typeof(SpriteRenderer), typeof(SpawnHiderScript));
+		GameObject sign = Obj("Sign", null, typeof(NameOnPlayer));
+		sign.transform.position = new Vector3(-2, -2, 0);
+		sign.GetComponent<NameOnPlayer>()._object = Obj("SignText", null, typeof(TextMesh)).transform;
+		sign.GetComponent<NameOnPlayer>()._name = "Welcome";
+		GameObject invisible = Obj("InvisCaster", null, typeof(NetworkView));
+		Network.AllocateSceneView(invisible.GetComponent<NetworkView>());
+		Obj("Caster", invisible.transform, typeof(CasterForInvis));
 	}
 
 	static GameObject Effect(string name, bool instahit = false)

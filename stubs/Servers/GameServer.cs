@@ -14,6 +14,8 @@ public class GameServer : INetworkServer
 	public const string NewCharacter = "999999#999999#999999#3#0#1#1#999999#0#1";
 	public Vector3 Spawn = new Vector3(2, 1, 0);
 	public readonly List<NetworkPlayer> clients = new List<NetworkPlayer>();
+	/// <summary>The players who said yes to the arena invite.</summary>
+	public readonly List<NetworkPlayer> arena = new List<NetworkPlayer>();
 	public readonly Dictionary<NetworkPlayer, string> characters = new Dictionary<NetworkPlayer, string>();
 	private readonly Dictionary<NetworkPlayer, int> bodies = new Dictionary<NetworkPlayer, int>();
 	private int hash;
@@ -38,6 +40,10 @@ public class GameServer : INetworkServer
 				return true;
 			case "ClientUseSpell":
 				Answer(view, "ServerUseSpell", args[0], args[1], args[2], args[3], ++hash);
+				return true;
+			case "ArenaConfirm":
+				arena.Add((NetworkPlayer)args[0]);
+				Debug.Log("Game server: player " + args[0] + " goes to the arena");
 				return true;
 			case "SendChatMessage":
 				Answer(view, "SendChatMessage_I", "Player", bodies[sender], args[0], 0);
