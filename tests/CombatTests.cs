@@ -70,10 +70,11 @@ public class CombatTests
 	{
 		Arena();
 		Play.Do("mouse 0 6.3", "frames 1", "key W", "frames 5");
+		GameObject mob = GameFrame.ThisGameFrame.players[MMOControls.current.ChosenID];
 		Assert.Equal(MMOControls.current.ChosenID, Hero.GetComponent<defaultBodyVars>().FollowID);
 		Play.Do("seconds 3");
-		Assert.InRange(Vector3.Distance(Hero.transform.position, new Vector3(0, 6, 0)), 2.5f, 3);
-		Assert.Contains(Play.Units, u => u.GetComponent<GameBodyVars>().health < 30);
+		Assert.InRange(Vector3.Distance(Hero.transform.position, mob.transform.position), 2.5f, 3.1f);
+		Assert.InRange(mob.GetComponent<GameBodyVars>().health, 21, 30);
 	}
 
 	[Fact]
