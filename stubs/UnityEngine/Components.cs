@@ -136,8 +136,7 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
-        internal Vector2 Center => transform.position + Vector3.Scale(transform.lossyScale, offset);
+        internal Vector2 Center => transform.position;
         internal virtual float Radius => 0;
         internal bool Contains(Vector3 p) => Vector2.Distance(Center, p) <= Radius;
         public Rigidbody2D attachedRigidbody
@@ -169,7 +168,6 @@ namespace UnityEngine
             if (ignore) { ignored.Add((layer1, layer2)); ignored.Add((layer2, layer1)); }
             else { ignored.Remove((layer1, layer2)); ignored.Remove((layer2, layer1)); }
         }
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => ignored.Contains((layer1, layer2));
 
         internal static void Reset() { ignored.Clear(); touching.Clear(); }
 
@@ -244,7 +242,6 @@ namespace UnityEngine
         public bool enabled = true;
         public Material sharedMaterial;
         public string sortingLayerName = "Default";
-        public int sortingOrder;
         [NonSerialized] bool ownMaterial;
         /// <summary>This renderer's own copy of its material, made on first use, as in Unity.</summary>
         public Material material
@@ -286,11 +283,8 @@ namespace UnityEngine
         public float speed = 1;
         public string playing;
         public void SetBool(string n, bool v) { values[n] = v; }
-        public bool GetBool(string n) => values.TryGetValue(n, out var v) && v is bool b && b;
         public void SetInteger(string n, int v) { values[n] = v; }
         public int GetInteger(string n) => values.TryGetValue(n, out var v) && v is int i ? i : 0;
-        public void SetFloat(string n, float v) { values[n] = v; }
-        public float GetFloat(string n) => values.TryGetValue(n, out var v) && v is float f ? f : 0;
         public void SetTrigger(string n) { values[n] = "trigger"; }
         public void ResetTrigger(string n) { values.Remove(n); }
         /// <summary>Whether a trigger is set and not yet reset.</summary>

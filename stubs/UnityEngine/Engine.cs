@@ -23,13 +23,11 @@ namespace UnityEngine
         }
         public void StopCoroutine(IEnumerator routine) { coroutines.RemoveAll(c => c.routine == routine); }
         public void StopCoroutine(Coroutine routine) { coroutines.Remove(routine); }
-        public void StopAllCoroutines() { coroutines.Clear(); }
 
         public void Invoke(string methodName, float time) { invokes.Add(new Engine.Pending { method = methodName, at = Time.time + time, repeat = -1 }); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { invokes.Add(new Engine.Pending { method = methodName, at = Time.time + time, repeat = repeatRate }); }
         public void CancelInvoke(string methodName) { invokes.RemoveAll(p => p.method == methodName); }
         public void CancelInvoke() { invokes.Clear(); }
-        public bool IsInvoking(string methodName) => invokes.Any(p => p.method == methodName);
     }
 
     public sealed class Coroutine
@@ -50,7 +48,6 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; } = 0.02f;
-        public static float fixedDeltaTime { get; internal set; } = 0.02f;
         public static int frameCount { get; internal set; }
     }
 
@@ -138,18 +135,17 @@ namespace UnityEngine
         public static void Frame(float dt = 0.02f)
         {
             Time.deltaTime = dt;
-            Time.fixedDeltaTime = dt;
             Time.time += dt;
             Time.frameCount++;
-            foreach (Behaviour b in Live<Behaviour>()) if (!b.started && b.awoken) { b.started = true; Call(b, "Start"); }
-            foreach (Behaviour b in Live<Behaviour>()) if (b.started) Call(b, "FixedUpdate");
+            foreach (Behaviour b in Live()) if (!b.started && b.awoken) { b.started = true; Call(b, "Start"); }
+            foreach (Behaviour b in Live()) if (b.started) Call(b, "FixedUpdate");
             Physics2D.Step(dt);
             Input.MouseEvents();
-            foreach (Behaviour b in Live<Behaviour>()) if (b.started) Call(b, "Update");
+            foreach (Behaviour b in Live()) if (b.started) Call(b, "Update");
             foreach (MonoBehaviour m in objects.ToList().SelectMany(g => g.components).OfType<MonoBehaviour>().ToList()) RunTimers(m);
-            foreach (Behaviour b in Live<Behaviour>()) if (b.started) Call(b, "LateUpdate");
+            foreach (Behaviour b in Live()) if (b.started) Call(b, "LateUpdate");
             GUI.Begin();
-            foreach (Behaviour b in Live<Behaviour>()) if (b.started) Call(b, "OnGUI");
+            foreach (Behaviour b in Live()) if (b.started) Call(b, "OnGUI");
             GUI.End();
             EndFrame();
             Input.EndFrame();
@@ -157,7 +153,7 @@ namespace UnityEngine
         public static void Frames(int n, float dt = 0.02f) { for (int i = 0; i < n; i++) Frame(dt); }
         public static void Seconds(float s, float dt = 0.02f) { Frames((int)Math.Ceiling(s / dt - 1e-4), dt); }
 
-        static List<Behaviour> Live<T>() => objects.Where(g => g.activeInHierarchy && !g.destroyed).ToList()
+        static List<Behaviour> Live() => objects.Where(g => g.activeInHierarchy && !g.destroyed).ToList()
             .SelectMany(g => g.components.OfType<Behaviour>()).Where(b => b.enabledValue && !b.destroyed).ToList();
 
         static void RunTimers(MonoBehaviour m)
@@ -220,16 +216,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void ActiveChanged(GameObject g, bool active)
-        {
-            foreach (GameObject d in Descendants(g).ToList())
-                foreach (Behaviour b in d.components.OfType<Behaviour>().ToList())
-                {
-                    if (active && !b.awoken) Awaken(new[] { b });
-                    else if (b.enabledValue && b.awoken) Call(b, active ? "OnEnable" : "OnDisable");
-                }
-        }
-
         internal static void DestroyComponent(Component c)
         {
             if (c.destroyed) return;
@@ -256,7 +242,7 @@ namespace UnityEngine
             g.transform.parent?.children.Remove(g.transform);
         }
 
-        static MethodInfo[] Methods(Type t, string name)
+        internal static MethodInfo[] Methods(Type t, string name)
         {
             if (methodCache.TryGetValue((t, name), out var found)) return found;
             var list = new List<MethodInfo>();
@@ -297,16 +283,22 @@ namespace UnityEngine
             bool any = false;
             foreach (Component c in g.components.OfType<MonoBehaviour>().ToList())
             {
-                MethodInfo m = Methods(c.GetType(), name).FirstOrDefault(x => Fits(x.GetParameters(), value == null ? new object[0] : new[] { value }))
-                    ?? Methods(c.GetType(), name).FirstOrDefault(x => x.GetParameters().Length == 0);
+                object[] args = value == null ? new object[0] : new[] { value };
+                MethodInfo m = Pick(c.GetType(), name, args);
                 if (m == null) continue;
                 any = true;
-                Invoke(c, m, m.GetParameters().Length == 0 ? null : new[] { value });
+                CallWith(c, m, args);
             }
             return any;
         }
 
-        internal static MethodInfo[] Find(Type t, string name) => Methods(t, name);
+        /// <summary>The method of that name whose parameters fit the arguments, else one that takes none.</summary>
+        internal static MethodInfo Pick(Type t, string name, object[] args) =>
+            Methods(t, name).FirstOrDefault(x => Fits(x.GetParameters(), args)) ?? Methods(t, name).FirstOrDefault(x => x.GetParameters().Length == 0);
+
+        /// <summary>Calls a picked method with the arguments, its defaults filling the rest, or with none.</summary>
+        internal static void CallWith(object target, MethodInfo m, object[] args) =>
+            Invoke(target, m, m.GetParameters().Length == 0 ? null : Fill(m.GetParameters(), args));
 
         internal static bool Fits(ParameterInfo[] ps, object[] args)
         {

@@ -113,9 +113,8 @@ namespace UnityEngine
 
     public static class Random
     {
-        /// <summary>The generator behind Range; a test may seed it.</summary>
+        /// <summary>The generator behind Range; a test may replace it.</summary>
         public static System.Random generator = new System.Random();
-        public static void InitState(int seed) { generator = new System.Random(seed); }
         // Floats include max; ints exclude it.
         public static float Range(float min, float max) => min + (float)generator.NextDouble() * (max - min);
         public static int Range(int min, int max) => max <= min ? min : generator.Next(min, max);

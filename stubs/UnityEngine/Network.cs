@@ -27,7 +27,6 @@ namespace UnityEngine
     public struct NetworkViewID
     {
         internal int id;
-        public static NetworkViewID unassigned => new NetworkViewID();
         public static bool operator ==(NetworkViewID a, NetworkViewID b) => a.id == b.id;
         public static bool operator !=(NetworkViewID a, NetworkViewID b) => a.id != b.id;
         public override bool Equals(object o) => o is NetworkViewID v && v.id == id;
@@ -38,7 +37,6 @@ namespace UnityEngine
     public struct NetworkMessageInfo
     {
         public NetworkPlayer sender;
-        public double timestamp;
         public NetworkView networkView;
     }
 
@@ -83,10 +81,10 @@ namespace UnityEngine
         /// <summary>Runs here the [RPC] methods of that name whose parameters fit, on every script of this object.</summary>
         public void Receive(string name, object[] args, NetworkPlayer sender)
         {
-            var info = new NetworkMessageInfo { sender = sender, networkView = this, timestamp = Time.time };
+            var info = new NetworkMessageInfo { sender = sender, networkView = this };
             bool any = false;
             foreach (MonoBehaviour c in GetComponents<MonoBehaviour>())
-                foreach (MethodInfo m in Engine.Find(c.GetType(), name).Where(m => m.GetCustomAttribute<RPC>() != null))
+                foreach (MethodInfo m in Engine.Methods(c.GetType(), name).Where(m => m.GetCustomAttribute<RPC>() != null))
                 {
                     ParameterInfo[] ps = m.GetParameters();
                     bool withInfo = ps.Length > 0 && ps[ps.Length - 1].ParameterType == typeof(NetworkMessageInfo);

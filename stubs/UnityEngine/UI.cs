@@ -24,10 +24,9 @@ namespace UnityEngine.Events
             {
                 if (!target) continue;
                 object[] given = args.Length > 0 ? args : dynamic;
-                MethodInfo m = Engine.Find(target.GetType(), method).FirstOrDefault(x => Engine.Fits(x.GetParameters(), given))
-                    ?? Engine.Find(target.GetType(), method).FirstOrDefault(x => x.GetParameters().Length == 0);
+                MethodInfo m = Engine.Pick(target.GetType(), method, given);
                 if (m == null) { Debug.LogError("Missing method " + method + " on " + target.name); continue; }
-                Engine.Invoke(target, m, m.GetParameters().Length == 0 ? null : Engine.Fill(m.GetParameters(), given));
+                Engine.CallWith(target, m, given);
             }
         }
 
@@ -148,17 +147,13 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        public class SubmitEvent : UnityEvent<string> { }
         /// <summary>The field that typed text goes into.</summary>
         public static InputField focused;
         public string text = "";
-        public SubmitEvent onEndEdit = new SubmitEvent();
-        public int caretPosition;
         public bool isFocused => focused == this;
         public void ActivateInputField() { focused = this; }
         public override void Select() { focused = this; }
-        public void DeactivateInputField() { if (focused == this) focused = null; onEndEdit.Invoke(text); }
-        public void MoveTextEnd(bool shift) { caretPosition = text.Length; }
+        public void MoveTextEnd(bool shift) { }
     }
 }
 
@@ -177,7 +172,6 @@ namespace UnityEngine
         public static GUILayoutOption Width(float width) => new GUILayoutOption { value = width };
         public static GUILayoutOption Height(float height) => new GUILayoutOption { value = height };
         public static string TextArea(string text, params GUILayoutOption[] options) { GUI.Show(text); return text; }
-        public static void Label(string text, params GUILayoutOption[] options) { GUI.Show(text); }
     }
 
     /// <summary>Immediate-mode GUI: one pass a frame; what it shows is kept, and the start clicks its buttons and types into its fields.</summary>
