@@ -19,6 +19,10 @@ public class CombatTests
 	static GameObject Mob => Play.Units.First(u => u.name.StartsWith("Mob"));
 	static string LastDamageText => Engine.All.Select(g => g.GetComponent<DamageTextScript>()).Last(d => d != null).GetComponent<TextMesh>().text;
 
+	// The game server pushes a projectile, by its view id, at the mob from the hero.
+	static string Push(GameObject shot) =>
+		"server BasicAttackPush " + shot.GetComponent<NetworkView>().viewID.ToString().Replace(' ', '_') + " " + Mob.GetComponent<defaultBodyVars>().ID + " " + StaticNetInfo.id;
+
 	// Hosts, with the mob camp's mobs up at (0, 6) and no chance in the draws.
 	static void Arena()
 	{
@@ -98,7 +102,7 @@ public class CombatTests
 		Play.Do("key Alpha1", "mouse 1 1", "key Q", "seconds 0.6");
 		GameObject shot = GameFrame.ThisGameFrame.projectiles.First(p => p != null);
 		GameBodyVars mob = Mob.GetComponent<GameBodyVars>();
-		Play.Do("server BasicAttackPush " + shot.GetComponent<NetworkView>().viewID.ToString().Replace(' ', '_') + " " + Mob.GetComponent<defaultBodyVars>().ID + " " + StaticNetInfo.id);
+		Play.Do(Push(shot));
 		Assert.True(shot.GetComponent<ProjectileBehaviour>().flying);
 		Play.Do("seconds 2.5");
 		Assert.Equal("30", LastDamageText);
@@ -111,7 +115,7 @@ public class CombatTests
 
 		Play.Do("seconds 3", "mouse -1 -1", "key Q", "seconds 0.6");
 		shot = GameFrame.ThisGameFrame.projectiles.Last(p => p != null);
-		Play.Do("server BasicAttackPush " + shot.GetComponent<NetworkView>().viewID.ToString().Replace(' ', '_') + " " + Mob.GetComponent<defaultBodyVars>().ID + " " + StaticNetInfo.id, "frames 10");
+		Play.Do(Push(shot), "frames 10");
 		Play.Do("server RemovePlayer " + StaticNetInfo.id + " " + Mob.GetComponent<defaultBodyVars>().ID, "seconds 5");
 		Assert.False(shot);
 	}
