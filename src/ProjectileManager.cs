@@ -2,7 +2,8 @@
  * A spell effect, hidden until shown. Show, ExitAnimation and Launch act only while the owner's
  * SpellHash still equals hash, so a cancelled cast (StopSpell sets it to 0) shows nothing;
  * ShowIgnoringHash shows it in any case. Launch sends the bullet from where it is to the player
- * followID (Instahit: there at once), where it strikes.
+ * followID (Instahit: there at once), where it strikes. A struck bullet, and an effect once its
+ * Show or ShowIgnoringHash has run, goes 0.5 s later.
  */
 using UnityEngine;
 
@@ -31,10 +32,12 @@ public class ProjectileManager : MonoBehaviour {
 
 	public void Show () {
 		if (Current()) SetVisible(true);
+		Invoke("Die", 0.5f);
 	}
 
 	public void ShowIgnoringHash () {
 		SetVisible(true);
+		Invoke("Die", 0.5f);
 	}
 
 	public void ExitAnimation () {

@@ -63,6 +63,27 @@ public class SpellTests
 		Assert.True(marker);
 		Play.Do("seconds 0.45");
 		Assert.False(marker);
+		Play.Do("seconds 0.1");
+		Assert.False(effect);
+	}
+
+	[Fact]
+	public void ACastWithNoTargetIsNotCastAndAHitEffectGoesOnceItsTimeHasCome()
+	{
+		int me = Ready();
+		Play.Do("key Escape", "key Q", "key E", "seconds 1");
+		Assert.False(Named("HitEffect") || Named("Bullet"));
+		Assert.Empty(Engine.errors);
+
+		Play.Do("mouse 5 1.3", "click", "key Q", "frames 2");
+		GameObject hit = Named("HitEffect1");
+		Play.Do("server StopSpell " + StaticNetInfo.ourBody.GetComponent<defaultBodyVars>().SpellHash + " " + me, "seconds 1.7");
+		Assert.False(hit);
+		Play.Do("key Q", "seconds 1.2");
+		hit = Named("HitEffect1");
+		Assert.True(Visible(hit));
+		Play.Do("seconds 0.5");
+		Assert.False(hit);
 	}
 
 	[Fact]

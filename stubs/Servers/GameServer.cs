@@ -39,7 +39,12 @@ public class GameServer : INetworkServer
 				Answer(view, "AcceptedPlayer", Spawn);
 				return true;
 			case "ClientUseSpell":
-				Answer(view, "ServerUseSpell", args[0], args[1], args[2], args[3], ++hash);
+				// A spell that goes to its target is cast only on a player who is there.
+				SkillCastingManager spell = SkillDataBaseScript.SkillDB[(int)args[0]].GetComponent<SkillCastingManager>();
+				GameObject[] players = GameFrame.ThisGameFrame.players;
+				int target = (int)args[1];
+				if ((spell.HitEffect == null && spell.Bullet == null && !spell.RopeSpell) || (target >= 0 && target < players.Length && players[target] != null))
+					Answer(view, "ServerUseSpell", args[0], args[1], args[2], args[3], ++hash);
 				return true;
 			case "ArenaConfirm":
 				arena.Add((NetworkPlayer)args[0]);
