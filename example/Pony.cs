@@ -91,6 +91,7 @@ public static partial class Scenes
 		box.tag = "Player";
 		box.layer = 11;
 		box.GetComponent<CircleCollider2D>().radius = 0.3f;
+		box.transform.localPosition = new Vector3(0, 0.25f, 0);
 		box.GetComponent<CircleCollider2D>().isTrigger = true;
 		Sprite("_1", hit.transform);
 		Sprite("_2", hit.transform);

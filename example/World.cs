@@ -70,7 +70,7 @@ public static partial class Scenes
 		Obj("LucentBeam", beam.transform, typeof(Animator), typeof(SpriteRenderer));
 		GameObject shot = Obj("Basic", null, typeof(NetworkView), typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(ProjectileBehaviour));
 		shot.GetComponent<CircleCollider2D>().radius = 0.1f;
-		Obj("BasicSprite", shot.transform, typeof(Animator), typeof(SpriteRenderer));
+		Obj("BasicSprite", shot.transform, typeof(Animator), typeof(SpriteRenderer), typeof(CasterForInvis), typeof(DieClip));
 		GameObject[] skills = {
 			Skill("LunaBeam", typeof(LunaBeamScript), Engine.Prefab(beam), icon, 1, 0),
 			Skill("SlowingShot", typeof(SlowingProjScript), Engine.Prefab(shot), icon, 0, 0),
@@ -90,6 +90,8 @@ public static partial class Scenes
 		Set(dota.GetComponent<GameDotaManager>(), "DireRangedCreep", Unit("DireRangedCreep", null, typeof(RangedCreepVars), attack).transform);
 		gm.GetComponent<GameFrame>().RadiantSpawn = new Vector3(-8, 0, 0);
 		gm.GetComponent<GameFrame>().DireSpawn = new Vector3(8, 0, 0);
+		// The camps are numbered from 1: slot 0 of the spawn stacks is the units' that no camp spawned.
+		gm.GetComponent<GameFrame>().stackAmount = 1;
 
 		Camp("MobCamp", new Vector3(0, 6, 0), 2, 1, 4, 2, Unit("Mob", null, typeof(UnitStats), attack), Unit("Mob", null, typeof(UnitStats), attack));
 		Camp("TowerCamp", new Vector3(-5, -5, 0), 1, 0, 1, 4, Unit("Tower", null, typeof(TowerVars), attack));

@@ -19,9 +19,9 @@ public class CombatTests
 	static GameObject Mob => Play.Units.First(u => u.name.StartsWith("Mob"));
 	static string LastDamageText => Engine.All.Select(g => g.GetComponent<DamageTextScript>()).Last(d => d != null).GetComponent<TextMesh>().text;
 
-	// The game server pushes a projectile, by its view id, at the mob from the hero.
-	static string Push(GameObject shot) =>
-		"server BasicAttackPush " + shot.GetComponent<NetworkView>().viewID.ToString().Replace(' ', '_') + " " + Mob.GetComponent<defaultBodyVars>().ID + " " + StaticNetInfo.id;
+	// The game server pushes a projectile, by its view id, at a unit from the hero.
+	static string Push(GameObject shot, GameObject at) =>
+		"server BasicAttackPush " + shot.GetComponent<NetworkView>().viewID.ToString().Replace(' ', '_') + " " + at.GetComponent<defaultBodyVars>().ID + " " + StaticNetInfo.id;
 
 	// Hosts, with the mob camp's mobs up at (0, 6) and no chance in the draws.
 	static void Arena()
@@ -99,23 +99,25 @@ public class CombatTests
 	public void APushedProjectileHitsItsTargetOnceOrDiesWhereItsTargetWas()
 	{
 		Arena();
-		Play.Do("key Alpha1", "mouse 1 1", "key Q", "seconds 0.6");
+		Play.Do("player Bob 7 0", "key Alpha1", "mouse 3 1", "key Q", "seconds 0.6");
 		GameObject shot = GameFrame.ThisGameFrame.projectiles.First(p => p != null);
-		GameBodyVars mob = Mob.GetComponent<GameBodyVars>();
-		Play.Do(Push(shot));
+		GameBodyVars bob = Play.Units.First(u => u.GetComponent<defaultBodyVars>().ShowName == "Bob").GetComponent<GameBodyVars>();
+		Play.Do(Push(shot, bob.gameObject));
 		Assert.True(shot.GetComponent<ProjectileBehaviour>().flying);
 		Play.Do("seconds 2.5");
 		Assert.Equal("30", LastDamageText);
 		Assert.Single(Engine.All, g => g.GetComponent<DamageTextScript>() != null);
-		Assert.InRange(mob.health, 190, 192);
+		Assert.InRange(bob.health, 70, 72);
 		Assert.False(shot.GetComponent<ProjectileBehaviour>().flying);
-		float after = mob.health;
+		float after = bob.health;
 		Play.Do("seconds 0.5");
-		Assert.True(mob.health >= after);
+		Assert.True(bob.health >= after);
+		Assert.False(shot);
+		Assert.DoesNotContain(GameFrame.ThisGameFrame.projectiles, p => p != null);
 
 		Play.Do("seconds 3", "mouse -1 -1", "key Q", "seconds 0.6");
 		shot = GameFrame.ThisGameFrame.projectiles.Last(p => p != null);
-		Play.Do(Push(shot), "frames 10");
+		Play.Do(Push(shot, Mob), "frames 10");
 		Play.Do("server RemovePlayer " + StaticNetInfo.id + " " + Mob.GetComponent<defaultBodyVars>().ID, "seconds 5");
 		Assert.False(shot);
 	}

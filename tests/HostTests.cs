@@ -44,10 +44,15 @@ public class HostTests
 		Play.Do("seconds 3");
 		GameObject[] mobs = Mobs();
 		Assert.Equal(2, mobs.Length);
-		Assert.All(mobs, m => Assert.Equal(0, m.GetComponent<defaultBodyVars>().SpawnID));
+		Assert.All(mobs, m => Assert.Equal(1, m.GetComponent<defaultBodyVars>().SpawnID));
 		Assert.All(mobs, m => Assert.Equal(2, m.GetComponent<GameBodyVars>().Team));
 
-		foreach (GameObject m in mobs) m.GetComponent<GameBodyVars>().health = -1;
+		// A wave creep's death does not count against the camp: with one mob left, it waits.
+		Play.Units.First(u => u.name.Contains("Creep")).GetComponent<GameBodyVars>().health = -1;
+		mobs[0].GetComponent<GameBodyVars>().health = -1;
+		Play.Do("seconds 5.5");
+		Assert.Same(mobs[1], Assert.Single(Mobs()));
+		mobs[1].GetComponent<GameBodyVars>().health = -1;
 		Play.Do("seconds 2.5");
 		Assert.Empty(Mobs());
 		Play.Do("seconds 3");
