@@ -59,7 +59,7 @@ public static class Program
 				Run(1);
 				return "";
 			case "slider": Find<Slider>(w[1]).value = F(w[2]); Run(1); return "";
-			case "toggle": Find<Toggle>(w[1]).isOn = true; Run(1); return "";
+			case "toggle": Find<Toggle>(w[1], w.Length > 2 ? int.Parse(w[2]) : 1).isOn = true; Run(1); return "";
 			case "color": Engine.All.Select(g => g.GetComponent<ColorPicker>()).First(c => c != null).CurrentColor = new Color(F(w[1]), F(w[2]), F(w[3])); Run(1); return "";
 			case "hue": Engine.All.Select(g => g.GetComponent<Draggable>()).First(c => c != null).Drag(new Vector3(F(w[1]), 0, 0)); Run(1); return "";
 			case "server": return Server(w[1], w.Skip(2).ToArray());
@@ -67,7 +67,7 @@ public static class Program
 			case "event": GameObject.Find(w[1]).SendMessage(w[2]); Run(1); return "";
 			case "disconnect": Network.Disconnect(); Run(1); return "";
 			case "show": return Show();
-			case "help": return "frames N | seconds S | mouse X Y | click [0|1] | key NAME | type TEXT | press NAME | slider NAME V | toggle NAME"
+			case "help": return "frames N | seconds S | mouse X Y | click [0|1] | key NAME | type TEXT | press NAME | slider NAME V | toggle NAME [N]"
 				+ " | color R G B | hue H | server NAME ARGS... | player NAME X Y | event OBJECT METHOD | disconnect | show | quit\n";
 			default: return "? unknown command: " + w[0] + "\n";
 		}
@@ -98,10 +98,10 @@ public static class Program
 		return Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
 	}
 
-	// A control by its object's name, or by the label of its child "Text".
-	static T Find<T>(string name) where T : Component =>
+	// A control by its object's name, or by the label of its child "Text": the Nth of them shown, from 1.
+	static T Find<T>(string name, int nth = 1) where T : Component =>
 		Engine.All.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<T>()).Where(c => c != null)
-			.FirstOrDefault(c => c.name == name || (c.transform.Find("Text") != null && c.transform.Find("Text").GetComponent<Text>()?.text == name));
+			.Where(c => c.name == name || (c.transform.Find("Text") != null && c.transform.Find("Text").GetComponent<Text>()?.text == name)).Skip(nth - 1).FirstOrDefault();
 
 	// What a player would see: the scene, panels, texts, fields, buttons, GUI and units.
 	public static string Show()

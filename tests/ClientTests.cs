@@ -35,10 +35,10 @@ public class ClientTests
 		for (int i = 0; i < 6; i++) Play.Do("press ManeBack");
 		Assert.Equal(0, Creator.Mane);
 
-		Play.Do("color 0.5 0.2 0.9", "press StartGame", "frames 2");
+		Play.Do("color 0.5 0.2 0.9", "toggle CutiemarkToggle(Clone) 3", "press StartGame", "frames 2");
 		string[] sent = Scenes.Server.characters[Network.player].Split('#');
 		Assert.Equal(10, sent.Length);
-		Assert.Equal(new[] { "FF1A1A", "8033E6", "1A1AFF", "1", "1", "0", "3", "FFFF1A", "0.25", "4" }, sent);
+		Assert.Equal(new[] { "FF1A1A", "8033E6", "1A1AFF", "1", "1", "0", "3", "FFFF1A", "0.25", "3" }, sent);
 		Assert.Equal(2, Application.loadedLevel);
 		Assert.Empty(Engine.errors);
 	}
