@@ -37,7 +37,8 @@ public class AskPanel : MonoBehaviour {
         if (a)
         {
             this.transform.localPosition = initVec;
-            // Hides itself after 15 seconds if unanswered.
+            // Hides itself after 15 seconds if unanswered, counted from the latest invite.
+            this.CancelInvoke("SetButtonOff");
             this.Invoke("SetButtonOff", 15);
         }
         else

@@ -78,7 +78,7 @@ public class Controls : MonoBehaviour {
             }
             else
             {
-                if (hover_state == HoverState.HOVER && hoveredGO != null && hoveredGO.Equals(null))
+                if (hover_state == HoverState.HOVER && hoveredGO != null && !hoveredGO.Equals(null))
                 {
                     hoveredGO.SendMessage("OnMouseExit", SendMessageOptions.DontRequireReceiver);
 
@@ -88,7 +88,7 @@ public class Controls : MonoBehaviour {
 
             }
 
-            if (hover_state == HoverState.HOVER && hoveredGO != null && hoveredGO.Equals(null))
+            if (hover_state == HoverState.HOVER && hoveredGO != null && !hoveredGO.Equals(null))
             {
                 hit.collider.SendMessage("OnMouseOver", SendMessageOptions.DontRequireReceiver);
                 if (Input.GetMouseButtonDown(0))

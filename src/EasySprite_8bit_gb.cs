@@ -1,7 +1,7 @@
 /*
  * Gives its renderer a new material with the 8BitGB shader and pushes alpha, size and offset to it
  * on start and every frame, in edit mode too. Disabling sets that material's shader back to
- * Sprites/Default, and enabling reruns Start to make a fresh material.
+ * Sprites/Default, and enabling reruns Start to make a fresh material in place of the last one.
  */
 using UnityEngine;
 
@@ -21,6 +21,7 @@ private Material tempMaterial;
 	public float _Offset = 1;  
 	
 	void Start () {
+		if (tempMaterial != null) DestroyImmediate (tempMaterial);
 		tempMaterial = new Material (Shader.Find ("EasySprite2D/8BitGB_EasyS2D"));
 		GetComponent<Renderer> ().sharedMaterial = tempMaterial;
 		// The shader receives the inverse: _Alpha 1 sends 0.

@@ -1,7 +1,7 @@
 /*
  * Gives its renderer a new material with the clip shader and pushes the four edge amounts and
  * alpha to it on start and every frame, in edit mode too. OnDisable swaps that material back to
- * Sprites/Default, and OnEnable reruns Start for a fresh material.
+ * Sprites/Default, and OnEnable reruns Start for a fresh material in place of the last one.
  */
 using UnityEngine;
 
@@ -28,6 +28,7 @@ public class EasySprite_Clip : MonoBehaviour {
 	
 		
 	void Start () {
+		if (tempMaterial != null) DestroyImmediate (tempMaterial);
 		tempMaterial = new Material (Shader.Find ("EasySprite2D/Clip_EasyS2D"));
 		GetComponent<Renderer> ().sharedMaterial = tempMaterial;
 		// Every value is sent inverted: _ClipLeft 0.25 sends 0.75, and the default 0 sends 1.

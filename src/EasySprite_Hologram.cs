@@ -1,7 +1,8 @@
 /*
  * Gives the renderer a material built from the hologram shader, then pushes alpha, distortion and
- * a wrapping time value to it every frame; OnEnable reruns Start, while OnDisable and editor-time
- * OnDestroy switch the shader back to Sprites/Default.
+ * a wrapping time value to it every frame; OnEnable reruns Start, which destroys the last material
+ * before making a new one, while OnDisable and editor-time OnDestroy switch the shader back to
+ * Sprites/Default.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -25,6 +26,7 @@ public class EasySprite_Hologram: MonoBehaviour {
 
 	private void Start () 
 	{
+		if (tempMaterial != null) DestroyImmediate (tempMaterial);
 		tempMaterial = new Material(Shader.Find ("EasySprite2D/Hologram_EasyS2D"));
 		this.GetComponent<Renderer> ().sharedMaterial = tempMaterial;
 		this.GetComponent<Renderer> ().sharedMaterial.SetFloat ("_Alpha", 1f - _Alpha);

@@ -337,7 +337,7 @@ public class GameBodyVars : MonoBehaviour {
 			}
 			_network.GetComponent<NetworkView>().RPC("KillChar",RPCMode.All,_player.ID);
 			Dead = true;
-			_hitbox.transform.Find("Hitbox").GetComponent<Collider2D>().enabled = true;
+			_hitbox.transform.Find("Hitbox").GetComponent<Collider2D>().enabled = false;
 			yield return new WaitForSeconds(2f);
 			StopCoroutine(CheckForDeath());
 			Network.RemoveRPCs(GetComponent<NetworkView>().viewID);

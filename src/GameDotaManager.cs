@@ -103,7 +103,7 @@ public class GameDotaManager : MonoBehaviour
                      transform.rotation, 0) as Transform;
             }
         }
-        GoCreep.transform.position += new Vector3(0, Random.Range(-1, 1), 0);
+        GoCreep.transform.position += new Vector3(0, Random.Range(-1, 2), 0);
         GoCreep.GetComponent<GameBodyVars>().Team = Team;
         GoCreep.GetComponent<GameBodyVars>().Creep = true;
         GoCreep.GetComponent<GameBodyVars>().firstSpawn = true;

@@ -40,7 +40,7 @@ public class GameFrame : MonoBehaviour {
 	void CheckDistance(){
 		for(int i = 0;i<players.Length;i++){
 			if(i!=StaticNetInfo.id && players[i] != null && Vector2.Distance(players[StaticNetInfo.id].transform.position,players[i].transform.position)>30){
-				GetComponent<NetworkView>().RPC("RemovePlayer",RPCMode.Server,StaticNetInfo.id,i);
+				RemovePlayer(StaticNetInfo.id,i,new NetworkMessageInfo());
 			}
 		}
 	}

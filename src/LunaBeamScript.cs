@@ -62,7 +62,7 @@ public class LunaBeamScript : MonoBehaviour
     {
         yield return new WaitForSeconds(0.2f);
         enemyBody.GetComponent<GameBodyVars>().ReceiveDamage(Damage, 0, _defBody.ID);
-        GameObject.Find("GM").GetComponent<NetWorkSyncher>().GetComponent<NetworkView>().RPC("SetHealth", RPCMode.Others, _connector.TargetID,
+        GameObject.Find("GM").GetComponent<NetWorkSyncher>().GetComponent<NetworkView>().RPC("SetTargetHealth", RPCMode.Others, _connector.TargetID,
                     enemyBody.GetComponent<GameBodyVars>().health);
         GameObject.Find("GM").GetComponent<NetWorkSyncher>().GetComponent<NetworkView>().RPC("StunTarget", RPCMode.All, _connector.TargetID, 1.5f);
     }
@@ -154,6 +154,7 @@ public class LunaBeamScript : MonoBehaviour
             _connector.stopTrigger = false;
             _connector.stunTrigger = false;
             _targetID = -1;
+            _preCasting = false;
             _defBody.currentSpell = -1;
             _defBody.FollowID = -1;
             _defBody.Moveable = true;

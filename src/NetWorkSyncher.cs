@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 public class NetWorkSyncher : MonoBehaviour {
 
@@ -86,10 +87,10 @@ public class NetWorkSyncher : MonoBehaviour {
 		Debug.Log (b [0]);
 		Debug.Log (b [1]);
 		_gameFrame.players[id].GetComponent<GameBodyVars>().maxhealth = int.Parse(b[0]);
-		_gameFrame.players[id].GetComponent<GameBodyVars>().healthregen= float.Parse(b[1]);
-		_gameFrame.players[id].GetComponent<defaultBodyVars>().defSpeed = float.Parse(b[2]);
-		_gameFrame.players[id].GetComponent<defaultBodyVars>().MaxSpeed = float.Parse(b[2]);
-		_gameFrame.players[id].GetComponent<GameBodyVars>().AttackDelay= float.Parse(b[3]);
+		_gameFrame.players[id].GetComponent<GameBodyVars>().healthregen= float.Parse(b[1], CultureInfo.InvariantCulture);
+		_gameFrame.players[id].GetComponent<defaultBodyVars>().defSpeed = float.Parse(b[2], CultureInfo.InvariantCulture);
+		_gameFrame.players[id].GetComponent<defaultBodyVars>().MaxSpeed = float.Parse(b[2], CultureInfo.InvariantCulture);
+		_gameFrame.players[id].GetComponent<GameBodyVars>().AttackDelay= float.Parse(b[3], CultureInfo.InvariantCulture);
 		_gameFrame.players[id].GetComponent<GameBodyVars>().Team= int.Parse(b[4]);
 	}
 	[RPC]
@@ -440,7 +441,7 @@ public class NetWorkSyncher : MonoBehaviour {
 	}
 
 	[RPC]
-	void SetHealth(int Target, float health)
+	void SetTargetHealth(int Target, float health)
 	{
 		_gameFrame.players[Target].GetComponent<GameBodyVars>().health = health;
 	}
@@ -487,10 +488,12 @@ public class NetWorkSyncher : MonoBehaviour {
 		skill.triggered = true;
 	}
 	[RPC]
-	public void ServerUseSkill(int SkillID, int PlayerID, int Stage, int TargetID, float _x = 0, float _y = 0)
+	public void ServerUseSkill(int SkillID, int PlayerID, int Stage, int TargetID, float _x = 0, float _y = 0, NetworkMessageInfo info = new NetworkMessageInfo())
 	{
+		// Only the owner of the player's body casts for it; the host's own calls carry the server as sender.
 		if (
-			!_gameFrame.players [PlayerID].GetComponent<GameBodyVars> ().casting
+			info.sender == _gameFrame.players [PlayerID].GetComponent<NetworkView> ().owner
+			&& !_gameFrame.players [PlayerID].GetComponent<GameBodyVars> ().casting
 			&& !_gameFrame.players[PlayerID].GetComponent<GameBodyVars>().Dead
 			&& _gameFrame.players[PlayerID].GetComponent<GameBodyVars>().NumOfStuns<1
 		)

@@ -118,7 +118,7 @@ public class ProjectileBehaviour : MonoBehaviour
                     if (other.transform.parent.transform.parent.gameObject == _game.players[FollowingID].gameObject)
                     {
                         other.transform.parent.transform.parent.GetComponent<GameBodyVars>().ReceiveDamage(Damage, 0, OwnerID);
-                        GameObject.Find("GM").GetComponent<NetWorkSyncher>().GetComponent<NetworkView>().RPC("SetHealth", RPCMode.Others, FollowingID, other.transform.parent.transform.parent.GetComponent<GameBodyVars>().health);
+                        GameObject.Find("GM").GetComponent<NetWorkSyncher>().GetComponent<NetworkView>().RPC("SetTargetHealth", RPCMode.Others, FollowingID, other.transform.parent.transform.parent.GetComponent<GameBodyVars>().health);
                         transform.Find("BasicSprite").GetComponent<Animator>().SetTrigger("Die");
                         // Clearing flying stops the steering and prevents a second hit.
                         flying = false;

@@ -1,6 +1,6 @@
 /*
  * Runs the lobby's master-server link. Start opens a TCP connection and polls it every 0.1
- * seconds. Outgoing messages are written as lines ending in CRLF, and incoming data is split on
+ * seconds. Outgoing messages are written as lines ending in CRLF, and each incoming line is split on
  * '#' into a numeric type and its fields. A type 1 OK swaps the name panel for the server list,
  * type 3 fills the list with connect buttons, and a type 2 OK flags NetworkStorage as server,
  * keeps it alive and loads the OpenWorld scene. If the connection fails, socketReady stays false
@@ -147,21 +147,26 @@ public class ServerMenuScript : MonoBehaviour {
             {
                 try
                 {
-                    // Each read of up to 1024 bytes is decoded as ASCII and handled as one
-                    // message, with nothing carried over to the next read; parse errors thrown in
-                    // CheckMessage land in the catch below.
+                    // Each read of up to 1024 bytes is decoded as ASCII and added to receiveMsg;
+                    // every line in it is handled as one message, and a part after the last line
+                    // break waits for the next read. Parse errors thrown in CheckMessage land in
+                    // the catch below.
                     bytes = theStream.Read(data, 0, data.Length);
-                    receiveMsg = Encoding.ASCII.GetString(data, 0, bytes);
-                    CheckMessage(receiveMsg);
-                    
-                    Debug.Log("receive msg:  " + receiveMsg);
+                    receiveMsg += Encoding.ASCII.GetString(data, 0, bytes);
+                    for (int end = receiveMsg.IndexOf('\n'); end >= 0; end = receiveMsg.IndexOf('\n'))
+                    {
+                        string msg = receiveMsg.Substring(0, end).TrimEnd('\r');
+                        receiveMsg = receiveMsg.Substring(end + 1);
+                        CheckMessage(msg);
+
+                        Debug.Log("receive msg:  " + msg);
+                    }
                 }
                 catch (Exception e)
                 {
                     Debug.Log("Error in NetworkStream: " + e);
                 }
             }
-            receiveMsg = string.Empty;
         }
     }
 

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -46,7 +47,10 @@ public class ClientTests
 	[Fact]
 	public void EnteringTheWorldPutsOurBodyAtTheSpawnInControlWithItsColours()
 	{
-		Play.Enter();
+		// A comma-decimal locale reads the server's stats as they are sent.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try { Play.Enter(); } finally { CultureInfo.CurrentCulture = culture; }
 		Play.Do("frames 2");
 		GameObject body = GameFrame.ThisGameFrame.players[StaticNetInfo.id];
 		Assert.Same(StaticNetInfo.ourBody, body);
@@ -57,6 +61,7 @@ public class ClientTests
 		Color mane = Utils.HexToColor(Scenes.Server.characters[Network.player].Split('#')[0]);
 		Assert.Equal(mane, body.transform.Find("CharacterPrefab/CharacterPrefabAnim/Tail/TailMain").GetComponent<Renderer>().material.color);
 		Assert.Equal(100, body.GetComponent<GameBodyVars>().maxhealth);
+		Assert.Equal(0.5f, body.GetComponent<GameBodyVars>().AttackDelay);
 
 		// In control: a right click sends the body on its way.
 		Play.Do("mouse 4 1", "click 1", "seconds 2");

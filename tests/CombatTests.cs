@@ -73,8 +73,15 @@ public class CombatTests
 	public void TheBeamOnAUnitOutOfReachFollowsItThenCasts()
 	{
 		Arena();
+		// Stopped on the way, the beam is not cast when the hero is then walked into reach.
 		Play.Do("mouse 0 6.3", "frames 1", "key W", "frames 5");
 		GameObject mob = GameFrame.ThisGameFrame.players[MMOControls.current.ChosenID];
+		Play.Do("key S", "mouse 0 4.5", "click 1", "seconds 3");
+		Assert.Equal(4.5f, Hero.transform.position.y, 1);
+		Assert.Equal(220, mob.GetComponent<GameBodyVars>().health);
+
+		Play.Do("mouse 0 0", "click 1", "seconds 3", "mouse 0 6.3", "frames 1", "key W", "frames 5");
+		mob = GameFrame.ThisGameFrame.players[MMOControls.current.ChosenID];
 		Assert.Equal(MMOControls.current.ChosenID, Hero.GetComponent<defaultBodyVars>().FollowID);
 		Play.Do("seconds 3");
 		Assert.InRange(Vector3.Distance(Hero.transform.position, mob.transform.position), 2.5f, 3.1f);
@@ -128,7 +135,7 @@ public class CombatTests
 		Play.Host();
 		GameObject creep = Play.Units.First(u => u.GetComponent<GameBodyVars>().Creep && u.GetComponent<GameBodyVars>().Team == 1);
 		int id = creep.GetComponent<defaultBodyVars>().ID;
-		Play.Do("server SetHealth " + id + " -1", "frames 2");
+		Play.Do("server SetTargetHealth " + id + " -1", "frames 2");
 		GameBodyVars hero = Hero.GetComponent<GameBodyVars>();
 		Assert.Equal(new[] { 2, 2 }, new[] { hero.level, hero.skillPoints });
 		Assert.Equal(15, hero.exp);

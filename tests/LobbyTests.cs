@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -22,16 +23,18 @@ public class LobbyTests
 	public void RefreshListsTheServersAsNumberedButtonsAndSkipsBrokenEntries()
 	{
 		Play.SignIn();
-		Play.Do("press Refresh");
+		// Two answers that arrive in one read are both handled.
+		Play.Do("press Refresh", "press Refresh");
+		Thread.Sleep(200);
 		Transform content = Play.Find("Content").transform;
-		Play.Until(() => content.childCount == 1);
-		Assert.Equal("1) GameServer", content.GetChild(0).Find("Text").GetComponent<Text>().text);
-		Assert.Equal(27016, content.GetChild(0).GetComponent<ConnectButtonScript>().port);
+		Play.Until(() => content.childCount == 2);
+		Assert.Equal("2) GameServer", content.GetChild(1).Find("Text").GetComponent<Text>().text);
+		Assert.Equal(27016, content.GetChild(1).GetComponent<ConnectButtonScript>().port);
 
 		Play.Find("ServerMenu").SendMessage("CheckMessage", "3#2#broken&Other$127.0.0.1$27017");
-		Assert.Equal(2, content.childCount);
-		Assert.Equal("2) Other", content.GetChild(1).Find("Text").GetComponent<Text>().text);
-		Assert.Equal(new Vector3(0, -40, 0), content.GetChild(1).localPosition);
+		Assert.Equal(3, content.childCount);
+		Assert.Equal("3) Other", content.GetChild(2).Find("Text").GetComponent<Text>().text);
+		Assert.Equal(new Vector3(0, -80, 0), content.GetChild(2).localPosition);
 	}
 
 	[Fact]

@@ -1,5 +1,5 @@
 /*
- * Master-server stand-in: the lobby's TCP server. One line a request, each answer in its own write:
+ * Master-server stand-in: the lobby's TCP server. One line a request, one line an answer:
  *   1#name#  ->  1#OK# for a name of 3 to 19 characters that no other connection holds, else 1#NO#
  *   3#       ->  3#N#name$ip$port&... with the game servers announced to it
  *   2#       ->  2#OK# (this connection hosts)
@@ -55,7 +55,7 @@ public class MasterServer
 			{
 				string answer = Answer(client, line);
 				if (answer == null) continue;
-				byte[] bytes = Encoding.ASCII.GetBytes(answer);
+				byte[] bytes = Encoding.ASCII.GetBytes(answer + "\r\n");
 				client.GetStream().Write(bytes, 0, bytes.Length);
 			}
 		}

@@ -33,6 +33,9 @@ namespace UnityEngine
             else if (obj is object) obj.destroyed = true;
         }
 
+        /// <summary>Only materials are destroyed this way here: at once, as Destroy does for them.</summary>
+        public static void DestroyImmediate(Object obj) { Destroy(obj); }
+
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject g = target as GameObject ?? (target as Component)?.gameObject;
