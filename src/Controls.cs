@@ -137,7 +137,7 @@ public class Controls : MonoBehaviour {
                 float mY = Input.mousePosition.y;
 
                 Vector2 v = Camera.main.ScreenToWorldPoint(new Vector3(mX, mY, 0));
-                _synch.GetComponent<NetworkView>().RPC("NetWorkSendMove", RPCMode.Server, v.x * 1f, v.y * 1f, _frame.players[ID].transform.position, ID);
+                _synch.GetComponent<NetworkView>().RPC("NetWorkSendMove", RPCMode.Server, v.x, v.y, _frame.players[ID].transform.position, ID);
             }
                 if (Input.GetKeyDown(KeyCode.Escape))
                 {

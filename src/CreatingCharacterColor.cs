@@ -120,7 +120,7 @@ public class CreatingCharacterColor : MonoBehaviour {
 	}
 
 	public void ChangeSex(int a){
-		bool male = (a == 1) ? true : false;
+		bool male = a == 1;
 		snout.GetComponent<Animator>().SetBool("Male", male);
 		eye.GetComponent<Animator>().SetBool("Male", male);
 		Male = a;

@@ -130,7 +130,7 @@ public class EyeManager : MonoBehaviour {
 		Vector3 zeroPos = new Vector3(0, 0, Main.transform.localPosition.z);
 		// ane mirrors the eye displacement horizontally. It starts true when facing side 1 and
 		// flips whenever the face is turned toward the left position.
-		bool ane = _man._side == 1 ? true : false;
+		bool ane = _man._side == 1;
 
 		if(toLook != Vector2.zero && AMbody.GetComponent<AnimationManager>()._sub.Turnable){
 			bool rightLook;

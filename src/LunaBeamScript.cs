@@ -87,7 +87,7 @@ public class LunaBeamScript : MonoBehaviour
             GameVars.casting = true;
             _connector.Repeat = true;
             anim.SetBool("Moveable", false);
-            anim.SetInteger("AnimationToStart", (int)2);
+            anim.SetInteger("AnimationToStart", 2);
             anim.SetTrigger("StartAnimation");
             animManager._sub.Loaded = false;
             animManager._casted = false;
@@ -105,7 +105,7 @@ public class LunaBeamScript : MonoBehaviour
     private void ServerUse(int t_ID)
     {
         GameFrame frame = GameObject.Find("GM").GetComponent<GameFrame>();
-        if (t_ID < 0 || t_ID >= ((ICollection)frame.players).Count || frame.players[t_ID] == null)
+        if (t_ID < 0 || t_ID >= frame.players.Length || frame.players[t_ID] == null)
         {
             return;
         }
@@ -162,7 +162,7 @@ public class LunaBeamScript : MonoBehaviour
             casting = false;
             GameVars.casting = false;
             anim.SetTrigger("Cancel");
-            anim.SetInteger("AnimationToStart", (int)0);
+            anim.SetInteger("AnimationToStart", 0);
             anim.speed = 1f;
         }
         if (_connector.triggeredClient)
@@ -205,7 +205,7 @@ public class LunaBeamScript : MonoBehaviour
             {
                 _connector.stunTrigger = false;
                 anim.SetTrigger("Cancel");
-                anim.SetInteger("AnimationToStart", (int)0);
+                anim.SetInteger("AnimationToStart", 0);
                 casting = false;
                 anim.speed = 1f;
             }

@@ -46,7 +46,7 @@ public class MMOControls : MonoBehaviour {
 		float mouseY = Input.mousePosition.y;        
 	    Vector2 mouse = Camera.main.ScreenToWorldPoint(new Vector3(mouseX, mouseY, 0));
 		NetWorkSyncher.main.GetComponent<NetworkView>().RPC("SendEyePos", RPCMode.All, 
-                                                            mouse.x*1f, mouse.y*1f, 
+                                                            mouse.x, mouse.y, 
                                                             StaticNetInfo.id);
 	}
 
@@ -70,7 +70,7 @@ public class MMOControls : MonoBehaviour {
 
             if (Input.GetMouseButtonDown(1)) {
                 NetWorkSyncher.main.GetComponent<NetworkView>().RPC("NetWorkSendMove", RPCMode.All, 
-                                                                    mouse.x*1f, mouse.y*1f, 
+                                                                    mouse.x, mouse.y, 
                                                                     OurPlayer.transform.position, 
                                                                     StaticNetInfo.id);
             }
@@ -145,9 +145,9 @@ public class MMOControls : MonoBehaviour {
 	            	}
 	            }
 	            if (Input.GetKeyDown(KeyCode.S)) {
-					OurPlayer.GetComponent<ObjectMovingRules>().GoTo(OurPlayer.position.x*1f, OurPlayer.position.y*1f);
+					OurPlayer.GetComponent<ObjectMovingRules>().GoTo(OurPlayer.position.x, OurPlayer.position.y);
                 	NetWorkSyncher.main.GetComponent<NetworkView>().RPC("NetWorkSendMove", RPCMode.All, 
-                                                                    OurPlayer.position.x*1f, OurPlayer.position.y*1f, 
+                                                                    OurPlayer.position.x, OurPlayer.position.y, 
                                                                     OurPlayer.position, 
                                                                     StaticNetInfo.id);
             	}

@@ -45,7 +45,7 @@ public class NetWorkSyncher : MonoBehaviour {
 		switch(adr)
 		{
 		case "Flight":
-			_gameFrame.players[ID].GetComponent<defaultBodyVars>().SetFlying(val==1?true:false);
+			_gameFrame.players[ID].GetComponent<defaultBodyVars>().SetFlying(val==1);
 			break;
 		}
 	}

@@ -143,7 +143,7 @@ public class ObjectMovingRules : MonoBehaviour
 
                 GetComponent<Rigidbody2D>().velocity = vec.normalized * bodyVars.CurrentSpeed;
 
-                bodyVars.SideLeft = (GetComponent<Rigidbody2D>().velocity.x < 0) ? true : false;
+                bodyVars.SideLeft = GetComponent<Rigidbody2D>().velocity.x < 0;
             }
             else
             {

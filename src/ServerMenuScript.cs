@@ -47,7 +47,7 @@ public class ServerMenuScript : MonoBehaviour {
         newConnect.transform.parent = Content.transform;
         // Buttons stack 40 units apart and are numbered from 1, so the third server sits at y -80
         // labelled "3) " plus its name.
-        newConnect.transform.localPosition = Vector3.down * (float)NumberOfServers * 40;
+        newConnect.transform.localPosition = Vector3.down * NumberOfServers * 40;
 
         NumberOfServers++;
 

@@ -55,7 +55,7 @@ public class SkillVars : MonoBehaviour {
 		NewIcon = (Transform)Instantiate(_Icon);
 		NewIcon.parent = Camera.main.transform.Find ("UI");
 		Camera.main.transform.Find ("UI").transform.localScale = Vector3.one * 0.8f;
-		NewIcon.transform.position = new Vector3(ID * 1f - 0.51f, -4.25f, 90f) + new Vector3(Camera.main.transform.position.x, Camera.main.transform.position.y);
+		NewIcon.transform.position = new Vector3(ID - 0.51f, -4.25f, 90f) + new Vector3(Camera.main.transform.position.x, Camera.main.transform.position.y);
 		NewIcon.GetComponent<SkillIconScript>().ID = ID;
 		NewIcon.transform.localScale = new Vector3(2.5f, 2.5f);
 		NewIcon.name = "Skill" + skillNum.ToString();

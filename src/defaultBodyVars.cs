@@ -75,7 +75,7 @@ public class defaultBodyVars : MonoBehaviour {
 	}
 
 	public void SetFlying (bool a) {
-		_vars._hitbox.transform.Find ("Hitbox").gameObject.layer = (a == true) ? 12 : 11;
+		_vars._hitbox.transform.Find ("Hitbox").gameObject.layer = a ? 12 : 11;
 		Flying = a;
 		if (a) {
 			anim.SetInteger ("Mode", 1);
@@ -134,7 +134,7 @@ public class defaultBodyVars : MonoBehaviour {
 
 		if (SideLook >= 0) {
 			if (GameFrame.ThisGameFrame.players[SideLook] != null) {
-				SideLeft = (this.transform.position.x > GameFrame.ThisGameFrame.players[SideLook].transform.position.x) ? true : false;
+				SideLeft = this.transform.position.x > GameFrame.ThisGameFrame.players[SideLook].transform.position.x;
 			}
 		}
 	}
