@@ -73,7 +73,7 @@ public class ChatBubbleManager : MonoBehaviour {
 	void Update () {
         if (Insta)
         {
-            transform.localScale = new Vector3(1, 1, 1) * (Camera.main.orthographicSize / 4);
+            transform.localScale = Vector3.one * (Camera.main.orthographicSize / 4);
 
         }
         

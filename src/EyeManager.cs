@@ -69,7 +69,7 @@ public class EyeManager : MonoBehaviour {
 		float angle = Mathf.Atan2(p.x, p.y);
 		float offset = p.magnitude;
 		if(offset > 3) offset = 3;
-		angle -= 3.14159f / 2;
+		angle -= Mathf.PI / 2;
 		return new Vector3(Mathf.Cos(angle) * (minRange + offset / 150), -Mathf.Sin(angle) * (minRange + offset / 150), 0);
 	}
 	void Update(){

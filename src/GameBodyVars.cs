@@ -350,16 +350,16 @@ public class GameBodyVars : MonoBehaviour {
 			BarsOff = 0;
 		}
 		if(Team == 0){
-		_hitbox.transform.Find("_1").GetComponent<SpriteRenderer>().color = new Color(0f,0f,0f,1f);
-		_hitbox.transform.Find("_2").GetComponent<SpriteRenderer>().color = new Color(0f,0f,0f,1f);
+		_hitbox.transform.Find("_1").GetComponent<SpriteRenderer>().color = Color.black;
+		_hitbox.transform.Find("_2").GetComponent<SpriteRenderer>().color = Color.black;
 		}
 		if(Team == 1){
-			_hitbox.transform.Find("_1").GetComponent<SpriteRenderer>().color = new Color(1f,0f,0f,1f);
-			_hitbox.transform.Find("_2").GetComponent<SpriteRenderer>().color = new Color(1f,0f,0f,1f);
+			_hitbox.transform.Find("_1").GetComponent<SpriteRenderer>().color = Color.red;
+			_hitbox.transform.Find("_2").GetComponent<SpriteRenderer>().color = Color.red;
 		}
 		if(Team == 2){
-			_hitbox.transform.Find("_1").GetComponent<SpriteRenderer>().color = new Color(0f,0f,1f,1f);
-			_hitbox.transform.Find("_2").GetComponent<SpriteRenderer>().color = new Color(0f,0f,1f,1f);
+			_hitbox.transform.Find("_1").GetComponent<SpriteRenderer>().color = Color.blue;
+			_hitbox.transform.Find("_2").GetComponent<SpriteRenderer>().color = Color.blue;
 		}
 		/////////////////////////
 		/////////TEXT//BARS//////

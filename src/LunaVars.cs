@@ -41,7 +41,7 @@ public class LunaVars : MonoBehaviour
         _vars._exp = 40;
         // A zero StartOff means SlowingProjScript spawns this hero's projectiles exactly at the
         // animation child's position, with no side-mirrored offset.
-        _vars.StartOff = new Vector3(0f, 0f);
+        _vars.StartOff = Vector3.zero;
         _vars.GoldValue = 300;
         _vars.hpbarYoff = 0.5f;
         _vars.Goldperlevel = 0;

@@ -33,7 +33,7 @@ public class TowerVars : MonoBehaviour {
         _vars.range = 450f;
         _vars.Ranged = true;
         _vars._exp = 300;
-        _vars.StartOff = new Vector3(0f, 0f);
+        _vars.StartOff = Vector3.zero;
         _vars.GoldValue = 300;
         _vars.hpbarYoff = 2f;
         _vars.Goldperlevel = 0;
