@@ -31,13 +31,13 @@ public class ChatBubbleManager : MonoBehaviour {
             _man.KillObjects();
         }
         _man.c = false;
-        int universeAnswer = s.Length;
+        int length = s.Length;
 
         string t;
-        if (universeAnswer > 30)
+        if (length > 30)
         {
             t = s.Substring(0, 27) + "...";
-            universeAnswer = 30;
+            length = 30;
         }
         else
         {

@@ -32,14 +32,14 @@ public class CutiemarkChoosingScript : MonoBehaviour {
             // Copied because i is a field shared by every delegate.
             int tempint = i;
             _co.GetComponent<Toggle>().onValueChanged.AddListener(delegate {
-                Func(tempint);
+                ChangeCM(tempint);
             });
         }
     }
 
-    void Func(int a)
+    void ChangeCM(int index)
     {
-        _sc.ChangeCM(a);
+        _sc.ChangeCM(index);
     }
 
 }

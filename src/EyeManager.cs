@@ -80,10 +80,10 @@ public class EyeManager : MonoBehaviour {
 		                        mousePos.y - Eye.position.y);
 		Vector2 toLook = mousePos;
 		bool steady = false;
-		Vector3 temp = new Vector3();
+		Vector3 displacement = new Vector3();
 
 		if(SoloLook){
-			temp = GetVector(p);
+			displacement = GetVector(p);
 		}else{
 			canSee = true;
 			// canSee is cleared when the target slot is empty, so the target branches below skip
@@ -99,19 +99,19 @@ public class EyeManager : MonoBehaviour {
 					                GameFrame.ThisGameFrame.players[_body.TargetID].transform.position.y - Eye.position.y);
 					toLook = GameFrame.ThisGameFrame.players[_body.TargetID].transform.position;
 				}
-				temp = GetVector(p);
+				displacement = GetVector(p);
 			} else {
 				if(_body.TargetID >= 0 && canSee){
 					p = new Vector2(GameFrame.ThisGameFrame.players[_body.TargetID].transform.position.x - Eye.position.x, 
 					                GameFrame.ThisGameFrame.players[_body.TargetID].transform.position.y - Eye.position.y);
 					toLook = GameFrame.ThisGameFrame.players[_body.TargetID].transform.position;
-					temp = GetVector(p);
+					displacement = GetVector(p);
 				}else{
 					// Each frame LookPos moves 7% of the remaining way toward NewLookPos, so the
 					// easing speed depends on frame rate.
 					LookPos = Vector3.Lerp(LookPos, NewLookPos, 0.07f);
 					toLook = LookPos;
-					temp = GetVector(new Vector2(LookPos.x - Eye.position.x, LookPos.y - Eye.position.y));
+					displacement = GetVector(new Vector2(LookPos.x - Eye.position.x, LookPos.y - Eye.position.y));
 				}
 			}
 		}
@@ -128,9 +128,9 @@ public class EyeManager : MonoBehaviour {
 		Vector3 RightPos = new Vector3(-0.1f, -0.121f + sep + _add2, Main.transform.localPosition.z);
 		Vector3 LeftPos = new Vector3(-0.19f, -0.120f + sep + _add2, Main.transform.localPosition.z);
 		Vector3 zeroPos = new Vector3(0, 0, Main.transform.localPosition.z);
-		// ane mirrors the eye displacement horizontally. It starts true when facing side 1 and
+		// mirrored flips the eye displacement horizontally. It starts true when facing side 1 and
 		// flips whenever the face is turned toward the left position.
-		bool ane = _man._side == 1;
+		bool mirrored = _man._side == 1;
 
 		if(toLook != Vector2.zero && AMbody.GetComponent<AnimationManager>()._sub.Turnable){
 			bool rightLook;
@@ -149,7 +149,7 @@ public class EyeManager : MonoBehaviour {
 				}else{
 					zeroPos = LeftPos;
 					Main.transform.localScale = new Vector3(0.45f, 0.45f, 1);
-					ane = !ane;
+					mirrored = !mirrored;
 				}
 			}else{
 				if(rightLook){
@@ -158,7 +158,7 @@ public class EyeManager : MonoBehaviour {
 				}else{
 					zeroPos = RightPos;
 					Main.transform.localScale = new Vector3(0.45f, 0.45f, 1);
-					ane = !ane;
+					mirrored = !mirrored;
 				}
 			}
 		}else{
@@ -177,9 +177,9 @@ public class EyeManager : MonoBehaviour {
 		if(AMbody.GetComponent<AnimationManager>()._sub.ZeroPos) zeroPos = new Vector3(0, 0, Main.transform.localPosition.z);
 		Main.transform.localPosition = zeroPos;
 		
-		EyeFront.localPosition = FrontDef + Vector3.Scale(temp, new Vector3(ane ? -1 : 1, 1, 1));
-		// The iris moves 0.7 times as far as the highlight, and both take the mirrored x when ane
+		EyeFront.localPosition = FrontDef + Vector3.Scale(displacement, new Vector3(mirrored ? -1 : 1, 1, 1));
+		// The iris moves 0.7 times as far as the highlight, and both take the flipped x when mirrored
 		// is set.
-		EyeColor.localPosition = ColorDef + Vector3.Scale(temp, new Vector3(ane ? -0.7f : 0.7f, 0.7f, 1));
+		EyeColor.localPosition = ColorDef + Vector3.Scale(displacement, new Vector3(mirrored ? -0.7f : 0.7f, 0.7f, 1));
 	}
 }

@@ -26,20 +26,20 @@ public class MouseOverScript : MonoBehaviour
         _controls = GameObject.Find("_controls").GetComponent<MMOControls>();
     }
 
-    void Make(int a)
+    void SetNameState(int state)
     {
-        transform.parent.GetComponent<GameBodyVars>()._NameText.GetComponent<TextText>().ChangeState(a);
+        transform.parent.GetComponent<GameBodyVars>()._NameText.GetComponent<TextText>().ChangeState(state);
     }
 
     void Start()
     {
         initialColor = transform.Find("CharacterPrefabAnim").GetComponent<Renderer>().material.color;
-        Make(0);
+        SetNameState(0);
     }
 
     void OnMouseEnter()
     {
-        Make(2);
+        SetNameState(2);
         _controls.ChosenID = _defBody.ID ;
     }
 
@@ -52,20 +52,20 @@ public class MouseOverScript : MonoBehaviour
     {
         if (_controls.ChosenID == -1)
         {
-            Make(2);
+            SetNameState(2);
             _controls.ChosenID = _defBody.ID ;
         }
 
         if (_controls.ChosenID != _defBody.ID )
         {
-            Make(0);
+            SetNameState(0);
         }
 
     }
 
     void OnMouseExit()
     {
-        Make(0);
+        SetNameState(0);
         _controls.ChosenID = -1;
     }
 }

@@ -184,7 +184,7 @@ public class defaultBodyVars : MonoBehaviour {
 	}
 
 
-	public void Intiliaze () {
+	public void Initialize () {
 		if (IsAPlayer)
 			GetComponent<CharacterColorManager>().SetColors(ManeColor, CoatColor, EyeColor, ManeColor);
 		if (GetComponent<NetworkView>().isMine) {
@@ -223,6 +223,6 @@ public class defaultBodyVars : MonoBehaviour {
 		CoatColor = Utils.HexToColor(ss[12]);
 		ManeColor = Utils.HexToColor(ss[13]);
 		EyeColor = Utils.HexToColor(ss[14]);
-		Intiliaze();
+		Initialize();
 	}
 }
