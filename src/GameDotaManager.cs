@@ -5,7 +5,7 @@ public class GameDotaManager : MonoBehaviour
     //melee, Radiant
     [SerializeField]
     private Transform RadiantMeleeCreep;
-    //radiant, Radiant
+    //ranged, Radiant
     [SerializeField]
     private Transform RadiantRadiantCreep;
 
@@ -64,7 +64,7 @@ public class GameDotaManager : MonoBehaviour
                      transform.rotation, 0) as Transform;
             }
         }
-        if (type == 1) //radiant radiant
+        if (type == 1) //radiant ranged
         {
             if(Team == 1)
             {
