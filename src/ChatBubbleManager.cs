@@ -24,7 +24,7 @@ public class ChatBubbleManager : MonoBehaviour {
 
     public void SetupBubble(string s,GameObject ply)
     {
-        StartCoroutine(LocTick());
+        StartCoroutine(Expire());
         _man=ply.GetComponent<PersonalBubbleManager>();
         if (_man.c==false)
         {
@@ -62,7 +62,7 @@ public class ChatBubbleManager : MonoBehaviour {
         ply.GetComponent<PersonalBubbleManager>().b=gameObject;
     }
 
-    IEnumerator LocTick()
+    IEnumerator Expire()
     {
         yield return new WaitForSeconds(4f);
         Destroy(GUIt);

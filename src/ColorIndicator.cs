@@ -2,14 +2,14 @@ using UnityEngine;
 
 public class ColorIndicator : MonoBehaviour
 {
-    CreatingCharacterColor _s;
+    CreatingCharacterColor _creator;
     HSBColor color;
 
     void Start()
     {
         color = HSBColor.FromColor(GetComponent<Renderer>().sharedMaterial.GetColor("_Color"));
         transform.parent.BroadcastMessage("SetColor", color);
-        _s = GameObject.Find("GM").GetComponent<CreatingCharacterColor>();
+        _creator = GameObject.Find("GM").GetComponent<CreatingCharacterColor>();
     }
 
 
@@ -17,23 +17,23 @@ public class ColorIndicator : MonoBehaviour
     {
         Color c = ca;
         c.a = 1;
-        if (_s.CurrentMode==0)
+        if (_creator.CurrentMode==0)
         {
-            _s.CoatColor = c;
+            _creator.CoatColor = c;
         }
-        if (_s.CurrentMode == 1)
+        if (_creator.CurrentMode == 1)
         {
-            _s.ManeColor = c;
+            _creator.ManeColor = c;
         }
-        if (_s.CurrentMode == 2)
+        if (_creator.CurrentMode == 2)
         {
-            _s.EyeColor = c;
+            _creator.EyeColor = c;
         }
-        if (_s.CurrentMode == 3)
+        if (_creator.CurrentMode == 3)
         {
-            _s.ManeColor2 = c;
+            _creator.ManeColor2 = c;
         }
-        _s.RefreshColors();
+        _creator.RefreshColors();
         GetComponent<Renderer>().sharedMaterial.SetColor("_Color", color.ToColor());
     }
 

@@ -218,27 +218,27 @@ public class CreatingCharacterColor : MonoBehaviour {
 		Debug.Log(id + " " + info);
 		// A string with fewer than ten fields throws IndexOutOfRangeException. A malformed number
 		// makes int.Parse or float.Parse throw.
-		string[] temp = info.Split(new char[]{'#'});
-		ManeColor = Utils.HexToColor(temp[0]);
-		CoatColor = Utils.HexToColor(temp[1]);
-		EyeColor = Utils.HexToColor(temp[2]);
-		Race = int.Parse(temp[3]);
-		ChangeSex(int.Parse(temp[4]));
+		string[] fields = info.Split(new char[]{'#'});
+		ManeColor = Utils.HexToColor(fields[0]);
+		CoatColor = Utils.HexToColor(fields[1]);
+		EyeColor = Utils.HexToColor(fields[2]);
+		Race = int.Parse(fields[3]);
+		ChangeSex(int.Parse(fields[4]));
 		
 		// Unlike ChangeMane and ChangeTail, these indexes are not clamped against ManesDatabase.
-		_char.ChangeMane(int.Parse(temp[5]));
-		Mane = int.Parse(temp[5]);
-		_char.ChangeTail(int.Parse(temp[6]));
-		Tail = int.Parse(temp[6]);
+		_char.ChangeMane(int.Parse(fields[5]));
+		Mane = int.Parse(fields[5]);
+		_char.ChangeTail(int.Parse(fields[6]));
+		Tail = int.Parse(fields[6]);
 
-		ManeColor2 = Utils.HexToColor(temp[7]);
+		ManeColor2 = Utils.HexToColor(fields[7]);
 
-		_char.GetComponent<EyeManager>()._add2 = float.Parse(temp[8]);
+		_char.GetComponent<EyeManager>()._add2 = float.Parse(fields[8]);
 		// The slider is set as well, because otherwise Update would overwrite _add2 with the old
 		// slider value on the next frame.
-		slid.value = float.Parse(temp[8]);
+		slid.value = float.Parse(fields[8]);
 
-		CM = int.Parse(temp[9]);
+		CM = int.Parse(fields[9]);
 		ChangeCM(CM);
 
 		ChangeRace(Race);

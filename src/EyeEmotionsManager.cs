@@ -13,16 +13,16 @@ public class EyeEmotionsManager : MonoBehaviour {
 	}
 
 	void Start () {
-		StartCoroutine(LocTick());
+		StartCoroutine(MoodTick());
 	}
 	
-	IEnumerator LocTick()
+	IEnumerator MoodTick()
 	{
 		yield return new WaitForSeconds(Random.Range(3,10));//wait x seconds
 		if(GetComponent<Animator>().GetInteger("CurrentMood") == 0){
 			GetComponent<Animator>().ResetTrigger("FinishMood");
 			transform.parent.parent.parent.parent.parent.GetComponent<defaultBodyVars>().ChangeAnimation(0, 0.65f, 10, 0, false);
 		}
-		StartCoroutine(LocTick());
+		StartCoroutine(MoodTick());
 	}
 }

@@ -82,16 +82,16 @@ public class NetWorkSyncher : MonoBehaviour {
 	[RPC]
 	void StatsCheck(int id, string s)
 	{
-		string[] b = s.Split ('#');
+		string[] stats = s.Split ('#');
 		Debug.Log (s);
-		Debug.Log (b [0]);
-		Debug.Log (b [1]);
-		_gameFrame.players[id].GetComponent<GameBodyVars>().maxhealth = int.Parse(b[0]);
-		_gameFrame.players[id].GetComponent<GameBodyVars>().healthregen= float.Parse(b[1], CultureInfo.InvariantCulture);
-		_gameFrame.players[id].GetComponent<defaultBodyVars>().defSpeed = float.Parse(b[2], CultureInfo.InvariantCulture);
-		_gameFrame.players[id].GetComponent<defaultBodyVars>().MaxSpeed = float.Parse(b[2], CultureInfo.InvariantCulture);
-		_gameFrame.players[id].GetComponent<GameBodyVars>().AttackDelay= float.Parse(b[3], CultureInfo.InvariantCulture);
-		_gameFrame.players[id].GetComponent<GameBodyVars>().Team= int.Parse(b[4]);
+		Debug.Log (stats [0]);
+		Debug.Log (stats [1]);
+		_gameFrame.players[id].GetComponent<GameBodyVars>().maxhealth = int.Parse(stats[0]);
+		_gameFrame.players[id].GetComponent<GameBodyVars>().healthregen= float.Parse(stats[1], CultureInfo.InvariantCulture);
+		_gameFrame.players[id].GetComponent<defaultBodyVars>().defSpeed = float.Parse(stats[2], CultureInfo.InvariantCulture);
+		_gameFrame.players[id].GetComponent<defaultBodyVars>().MaxSpeed = float.Parse(stats[2], CultureInfo.InvariantCulture);
+		_gameFrame.players[id].GetComponent<GameBodyVars>().AttackDelay= float.Parse(stats[3], CultureInfo.InvariantCulture);
+		_gameFrame.players[id].GetComponent<GameBodyVars>().Team= int.Parse(stats[4]);
 	}
 	[RPC]
 	void Unstuck(int id)

@@ -208,11 +208,11 @@ public class ServerMenuScript : MonoBehaviour {
         {
             if (text[1] == ("OK"))
             {
-                GameObject a = GameObject.Find("NetworkStorage");
-                a.GetComponent<NetStore>().isServer = true;
+                GameObject storage = GameObject.Find("NetworkStorage");
+                storage.GetComponent<NetStore>().isServer = true;
                 // DontDestroyOnLoad keeps NetworkStorage and its NetStore alive into the OpenWorld
                 // scene.
-                DontDestroyOnLoad(a);
+                DontDestroyOnLoad(storage);
                 Application.LoadLevel("OpenWorld");
             }
         }

@@ -23,7 +23,7 @@ public class defaultBodyVars : MonoBehaviour {
 	public bool Flying;
 	public int EmotionPartner = -1;
 	public int teleportHash = -1;
-	private GameFrame _script;
+	private GameFrame _gameFrame;
 	private GameBodyVars _vars;
 	[SerializeField] public Animator anim;
 	private Controls _control;
@@ -180,7 +180,7 @@ public class defaultBodyVars : MonoBehaviour {
 	void Awake () {
 		_control = GameObject.Find ("_controls").GetComponent<Controls> ();
 		_vars = GetComponent<GameBodyVars> ();
-		_script = GameObject.Find ("GM").GetComponent<GameFrame> ();
+		_gameFrame = GameObject.Find ("GM").GetComponent<GameFrame> ();
 	}
 
 
@@ -194,7 +194,7 @@ public class defaultBodyVars : MonoBehaviour {
 	}
 
 	private void PushIntoArray () {
-		_script.players [ID] = this.gameObject;
+		_gameFrame.players [ID] = this.gameObject;
 		if (Network.isClient) {
 			GetComponent<NetworkView>().RPC ("AskForStatus", RPCMode.Server, Network.player);
 		}
