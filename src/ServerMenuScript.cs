@@ -103,8 +103,7 @@ public class ServerMenuScript : MonoBehaviour {
     {
         if (!socketReady)
             return;
-        String tmpString = theLine + "\r\n";
-        theWriter.Write(tmpString);
+        theWriter.Write(theLine + "\r\n");
         theWriter.Flush();
     }
     public String readSocket()
